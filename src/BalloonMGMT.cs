@@ -1,0 +1,37 @@
+using System;
+using UnityEngine;
+using UnityScript.Lang;
+using Boo.Lang;
+
+/// <summary>
+/// Shows the red or blue balloon group; neither method hides the other group.
+/// </summary>
+[Serializable]
+public class BalloonMGMT : MonoBehaviour
+{
+	public Transform ballonsrouges;
+
+	public Transform ballonsbleus;
+
+	public virtual void Start()
+	{
+	}
+
+	public virtual void BBalloons()
+	{
+		((Component)ballonsbleus).gameObject.SetActive(true);
+	}
+
+	public virtual void RBalloons()
+	{
+		((Component)ballonsrouges).gameObject.SetActive(true);
+	}
+
+	public virtual void Update()
+	{
+	}
+
+	public virtual void Main()
+	{
+	}
+}

@@ -1,0 +1,32 @@
+using System;
+using UnityEngine;
+using UnityScript.Lang;
+using Boo.Lang;
+
+/// <summary>
+/// The clip is set to play once, so each Swing call replays it from the start.
+/// </summary>
+[Serializable]
+public class BirdSwinger : MonoBehaviour
+{
+	private Animation anim;
+
+	public virtual void Start()
+	{
+		anim = (Animation)GetComponent(typeof(Animation));
+		anim["BirdsmallRetard"].wrapMode = WrapMode.Once;
+	}
+
+	public virtual void Swing()
+	{
+		anim.Play("BirdsmallRetard");
+	}
+
+	public virtual void Update()
+	{
+	}
+
+	public virtual void Main()
+	{
+	}
+}

@@ -1,0 +1,159 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityScript.Lang;
+using Boo.Lang;
+
+/// <summary>
+/// Drives a black fade quad by material alpha and a circular mask through the shader's _Fade value,
+/// from 0 (black) to crclC (open).
+/// </summary>
+[Serializable]
+public class CardsMGMT : MonoBehaviour
+{
+	public float crclC;
+
+	public Transform circlMskObj;
+
+	public Transform blackFadeObj;
+
+	private Renderer rendMsk;
+
+	private Renderer rendFade;
+
+	public CardsMGMT()
+	{
+		// Mask value at which the circle counts as fully open; Msk2Black and Msk2Transp scale
+		// their progress by it.
+		crclC = 1.2f;
+	}
+
+	public virtual void Awake()
+	{
+		rendMsk = (Renderer)((Component)circlMskObj).GetComponent(typeof(Renderer));
+		rendFade = (Renderer)((Component)blackFadeObj).GetComponent(typeof(Renderer));
+		// Starts with the mask fully closed.
+		rendMsk.material.SetFloat("_Fade", 0f);
+	}
+
+	public virtual void Start()
+	{
+	}
+
+	/// <summary>
+	/// Ramps alpha from 0 to 1 over temps seconds, then sets exactly 1 because the last frame's
+	/// step can stop short.
+	/// </summary>
+	public virtual IEnumerator Fade2Black(float temps)
+	{
+		float i = 0f;
+		// A temps of zero or less skips the loop and jumps straight to the end value.
+		while (i < temps)
+		{
+			float num = i / temps;
+			Color color = rendFade.material.color;
+			float num2 = (color.a = num);
+			Color color2 = color;
+			rendFade.material.color = color2;
+			yield return null;
+			float deltaTime = Time.deltaTime;
+			i += deltaTime;
+		}
+		float num3 = 1f;
+		Color color3 = rendFade.material.color;
+		float a = (color3.a = num3);
+		Color color4 = color3;
+		rendFade.material.color = color4;
+	}
+
+	public virtual IEnumerator Fade2Transp(float temps)
+	{
+		float i = 0f;
+		while (i < temps)
+		{
+			float num = 1f - i / temps;
+			Color color = rendFade.material.color;
+			float num2 = (color.a = num);
+			Color color2 = color;
+			rendFade.material.color = color2;
+			yield return null;
+			float deltaTime = Time.deltaTime;
+			i += deltaTime;
+		}
+		float num3 = 0f;
+		Color color3 = rendFade.material.color;
+		float a = (color3.a = num3);
+		Color color4 = color3;
+		rendFade.material.color = color4;
+	}
+
+	public virtual void CardTransp()
+	{
+		float num = 0f;
+		Color color = rendFade.material.color;
+		float a = (color.a = num);
+		Color color2 = color;
+		rendFade.material.color = color2;
+	}
+
+	public virtual void CardBlack()
+	{
+		float num = 1f;
+		Color color = rendFade.material.color;
+		float a = (color.a = num);
+		Color color2 = color;
+		rendFade.material.color = color2;
+	}
+
+	public virtual void MskBlack()
+	{
+		rendMsk.material.SetFloat("_Fade", 0f);
+	}
+
+	public virtual void MskTransp()
+	{
+		rendMsk.material.SetFloat("_Fade", crclC);
+	}
+
+	/// <summary>
+	/// Starts at crclC and shrinks to 0; with crclC 1.2 and temps 2, one second in gives 0.6.
+	/// </summary>
+	public virtual IEnumerator Msk2Black(float temps)
+	{
+		rendMsk.material.SetFloat("_Fade", crclC);
+		float i = 0f;
+		while (i < temps)
+		{
+			float progress = i / temps;
+			rendMsk.material.SetFloat("_Fade", (1f - progress) * crclC);
+			yield return null;
+			float deltaTime = Time.deltaTime;
+			i += deltaTime;
+		}
+		rendMsk.material.SetFloat("_Fade", 0f);
+	}
+
+	public virtual IEnumerator Msk2Transp(float temps)
+	{
+		rendMsk.material.SetFloat("_Fade", 0f);
+		float i = 0f;
+		while (i < temps)
+		{
+			float progress = i / temps;
+			rendMsk.material.SetFloat("_Fade", progress * crclC);
+			yield return null;
+			float deltaTime = Time.deltaTime;
+			i += deltaTime;
+		}
+		rendMsk.material.SetFloat("_Fade", crclC);
+	}
+
+	public virtual void Update()
+	{
+	}
+
+	public virtual void Main()
+	{
+	}
+}
