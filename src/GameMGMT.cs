@@ -79,10 +79,10 @@ public class GameMGMT : MonoBehaviour {
 
 	public void ImDone(){
 		doneSystems ++;
-		//quant les 3 systemes ont finit ils envoient ImDone
-		if(doneSystems>2 ) {
-			// Three ImDone calls close a turn; the counter resets before NewTurn so a report
-			// arriving during the next turn counts toward that turn.
+		//quant les 5 systemes ont finit ils envoient ImDone
+		if(doneSystems>4 ) {
+			// The stone, the cuckoo, the grid, the croco and the guys each report once; the fifth
+			// ImDone closes the turn, and the counter resets before NewTurn.
 			doneSystems = 0;
 			NewTurn();
 		}

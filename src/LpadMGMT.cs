@@ -142,6 +142,16 @@ public class LpadMGMT : MonoBehaviour {
 		}
 	}
 	
+	// The old lane launcher (LaneClick, ObjClick, SlingShot) places and launches through these.
+	public void PlacePlayStone (Vector3 stonepos) {
+		if(loaded) playStone.position = stonepos;
+	}
+
+	public void Launch (float slingvalue) {
+		slingVal = slingvalue;
+		Click();
+	}
+	
 	public void CheckLane (Vector2 checkpoint) {
 		// Points beyond eight blocks leave the pad; lane 0 is stored and oldlane cleared so
 		// re-entering replays the lane sound.
