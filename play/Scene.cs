@@ -99,9 +99,9 @@ public class Scene
 
 		GameObject light = Obj("Light", null, 0, 10, 0);
 		var mainLight = light.AddComponent<MainLight>();
-		mainLight.gameDir = Obj("GameDir", light, 0, 0, 0).transform;
+		mainLight.gameDir = Obj("GameDir", null, 0, 10, 0).transform;
 		mainLight.gameDir.rotation = Quaternion.Euler(50, -30, 0);
-		mainLight.menuDir = Obj("MenuDir", light, 0, 0, 0).transform;
+		mainLight.menuDir = Obj("MenuDir", null, 100, 10, 0).transform;
 		mainLight.menuDir.rotation = Quaternion.Euler(30, 160, 0);
 
 		GameObject cards = Obj("Cards", null, 1.5f, 10, -4);

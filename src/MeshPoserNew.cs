@@ -408,7 +408,7 @@ public class MeshPoserNew : MonoBehaviour
 
 	public virtual IEnumerator NowPlaying(int wrap)
 	{
-		// Mode 3 advances by one, not two, so each delay value is also shown as a pose index.
+		// Mode 3 plays the pose and delay pairs once.
 		if (wrap == 3)
 		{
 			int i = 0;
@@ -423,7 +423,7 @@ public class MeshPoserNew : MonoBehaviour
 					this.ShowPoseInvert(this.playingArray[i]);
 				}
 				yield return new WaitForSeconds(this.playingArray[i + 1] * 0.1f);
-				i++;
+				i += 2;
 			}
 		}
 		else if (wrap == 2)

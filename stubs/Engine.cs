@@ -120,9 +120,12 @@ namespace UnityEngine
 			}
 		}
 
+		static readonly Dictionary<(Type, string), MethodInfo> events = new Dictionary<(Type, string), MethodInfo>();
+
 		static object Call(MonoBehaviour b, string method)
 		{
-			MethodInfo m = b.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null);
+			if (!events.TryGetValue((b.GetType(), method), out MethodInfo m))
+				events[(b.GetType(), method)] = m = b.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null);
 			return m == null ? null : Invoke(b, m, null);
 		}
 

@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -26,6 +28,51 @@ public abstract class SceneTest : IDisposable
 	}
 
 	protected T Get<T>(string name) => scene.Get<T>(name);
+
+	protected Vector3 Position(string name) => scene.objects[name].transform.position;
+
+	protected int Count(string text) => log.ToString().Split('\n').Count(l => l.Contains(text));
+
+	protected void StartGame() => Type("wait 1", "hover Play", "click", "wait 2.5");
+
+	protected Pierre2[] Stones() => GameObject.FindGameObjectsWithTag("Stone").Select(s => s.GetComponent<Pierre2>()).ToArray();
+
+	protected void MouseAt(Vector3 world)
+	{
+		Vector3 p = Camera.main.WorldToScreenPoint(world);
+		Type(FormattableString.Invariant($"mouse {p.x} {p.y}"));
+	}
+
+	protected static Vector3 Lane(int lane) => new Vector3(lane * 0.35f - 0.175f, 0, -13);
+
+	// Aims the loaded stone at a lane, then launches it through the lane manager with the meter
+	// value that gives this power.
+	protected Pierre2 Launch(int lane, float power)
+	{
+		MouseAt(Lane(lane));
+		Type("wait 0.1");
+		Pierre2 stone = Stones().Last();
+		var pad = Get<LpadMGMT>("Pad");
+		pad.Launch((power - pad.minPow) / pad.throwPow);
+		return stone;
+	}
+
+	// Runs frames until the condition holds, for at most the given seconds.
+	protected bool Until(Func<bool> condition, float seconds)
+	{
+		for (float end = Time.time + seconds; Time.time < end; Engine.Frame())
+			if (condition()) return true;
+		return condition();
+	}
+
+	// The poses a placeholder mesh shows: pose k is the quad of vertices 4k to 4k+3.
+	protected int[] Shown(string name)
+	{
+		Vector3[] v = Get<MeshFilter>(name).mesh.vertices;
+		return Enumerable.Range(0, v.Length / 4).Where(k => v[4 * k + 1].sqrMagnitude > 0).ToArray();
+	}
+
+	protected Color Tile(int cell) => Get<MeshFilter>("Tiles").mesh.colors[cell * 4];
 
 	public void Dispose()
 	{

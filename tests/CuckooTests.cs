@@ -1,0 +1,29 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class CuckooTests : SceneTest
+{
+	[Fact]
+	public void SpaceBlocksTheNewestStonePassingTheHouse()
+	{
+		StartGame();
+		Pierre2 stone = Launch(5, 15);
+		Assert.True(Until(() => stone.transform.position.z > -3.25f, 5));
+		Type("key space");
+		Assert.True(Until(() => stone == null, 3));
+		Assert.True(Until(() => Stones().Length == 1 && !Stones()[0].redness, 5));
+	}
+
+	[Fact]
+	public void ClickOnTheClockWithNothingInFrontIsAFakePoke()
+	{
+		StartGame();
+		Pierre2 stone = Launch(5, 15);
+		Type("hover Clock", "click", "wait 0.1");
+		Assert.Equal(0.5f, Get<CoucouFlasher>("Coucou").bird.localPosition.x, 2);
+		Type("wait 6");
+		Assert.Equal(2, stone.transform.position.z, 1);
+		Assert.Equal(0, Get<CoucouFlasher>("Coucou").bird.localPosition.x, 2);
+	}
+}

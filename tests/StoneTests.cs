@@ -1,0 +1,96 @@
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class StoneTests : SceneTest
+{
+	static int Cell(Vector3 p) => Mathf.FloorToInt(p.x / 0.35f) * 9 + Mathf.FloorToInt(p.z / 0.35f);
+
+	Color red => Get<GameArrayGizmo>("Grid").colorRed;
+	Color blue => Get<GameArrayGizmo>("Grid").colorBlue;
+
+	[Fact]
+	public void PadPicksTheLaneAndLaunchesWithTheMeter()
+	{
+		StartGame();
+		Pierre2 stone = Stones().Single();
+		Material pad = Get<Renderer>("Pad").material;
+		MouseAt(Lane(1));
+		Type("wait 0.2", "click", "wait 1");
+		Assert.Equal(-13f, stone.transform.position.z);
+		MouseAt(Lane(3));
+		Type("wait 0.2");
+		Assert.Equal(0.875f, stone.transform.position.x, 3);
+		Assert.Equal(0.4f, pad.GetFloat("_Lane"), 3);
+		Assert.True(Until(() => pad.GetFloat("_Transluc") > 0.65f && pad.GetFloat("_Transluc") < 0.75f, 2));
+		float power = (pad.GetFloat("_Transluc") - 0.2f) * 10 + 10;
+		Type("click", "wait 6");
+		Assert.Equal(-13 + power, stone.transform.position.z, 1);
+		Assert.Equal(red, Tile(Cell(stone.transform.position)));
+	}
+
+	[Fact]
+	public void StoneAheadStopsAtContactAndTheStruckStoneCarriesOn()
+	{
+		StartGame();
+		Pierre2 first = Launch(5, 14);
+		Type("wait 7");
+		Pierre2 second = Launch(5, 15);
+		Type("wait 7");
+		Assert.Equal(1 - 0.31f, second.transform.position.z, 1);
+		Assert.Equal(1 + 15 - 13.69f, first.transform.position.z, 1);
+		Assert.Equal(blue, Tile(Cell(second.transform.position)));
+		Assert.Equal(red, Tile(Cell(first.transform.position)));
+		Assert.Equal(Color.white, Tile(38));
+	}
+
+	[Fact]
+	public void StonePastTheWallBouncesBackOntoTheBoard()
+	{
+		StartGame();
+		Pierre2 stone = Launch(5, 19);
+		Assert.True(Until(() => stone.transform.position.z > 4, 6));
+		Type("wait 6");
+		Assert.Equal(4.1f - (6 - 4.1f), stone.transform.position.z, 1);
+		Assert.Equal(red, Tile(Cell(stone.transform.position)));
+	}
+
+	[Fact]
+	public void StoneShortOfTheBoardIsPokedAwayByTheCuckoo()
+	{
+		StartGame();
+		Pierre2 stone = Launch(5, 11);
+		Assert.True(Until(() => Position("Coucou").z < -1.99f, 4));
+		Assert.True(Until(() => stone == null, 6));
+		Assert.True(Until(() => Stones().Length == 1 && !Stones()[0].redness, 4));
+		Assert.Equal(-1.9f, Position("Coucou").z, 2);
+	}
+
+	[Fact]
+	public void FourTurnsLoadOneStoneEachRedBlueRedBlue()
+	{
+		StartGame();
+		for (int turn = 0; turn < 4; turn++)
+		{
+			Assert.Equal(turn + 1, Stones().Length);
+			Assert.Equal(turn % 2 == 0, Stones().Last().redness);
+			Assert.Equal(turn % 2 == 0 ? 1 : 0.5f, Get<Renderer>("Page").material.mainTextureOffset.x);
+			Launch(2 + turn, 14.5f);
+			Type("wait 8");
+		}
+		Assert.Equal(5, Stones().Length);
+	}
+
+	[Fact]
+	public void TwoInALineMakeGuyOneSayTwoToGo()
+	{
+		StartGame();
+		Launch(2, 14.5f);
+		Type("wait 8");
+		Launch(7, 14.5f);
+		Type("wait 8");
+		Launch(3, 14.5f);
+		Assert.True(Until(() => Shown("Guy1Sign").Contains(9), 12));
+	}
+}
