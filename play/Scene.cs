@@ -286,7 +286,7 @@ public class Scene
 			show.actionType = (byte)i;
 			show.blackBackObj = back.transform;
 		}
-		Poser(overlayObjs[0], 4, "0,3,1,3", "0,2,1,2,2,2", "0,1,1,1,2,1,3,1");
+		Poser(overlayObjs[0], 4, "0,3,1,3", "1,2,2,2", "2,1,3,1");
 		Poser(overlayObjs[1], 4).loopSwitch = false;
 
 		GameObject game = Obj("Game", null, 0, 0, 0, typeof(AudioSource));
