@@ -65,10 +65,10 @@ public class Scene
 		foreach (string n in names) anim.AddClip(new AnimationClip { name = n, length = length }, n);
 	}
 
-	static Mesh Quads(int count)
+	public static Mesh Quads(int count)
 	{
 		var verts = new Vector3[count * 4];
-		for (int i = 0; i < verts.Length; i++) verts[i] = new Vector3(i % 2, 1, i / 4 + 0.5f);
+		for (int i = 0; i < verts.Length; i++) verts[i] = new Vector3(i % 2, 1, i / 4);
 		return new Mesh { vertices = verts };
 	}
 

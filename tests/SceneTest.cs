@@ -7,17 +7,58 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-// Builds the game's scene through play/ and feeds it typed commands; a test fails on any logged
-// missing receiver or exception.
-public abstract class SceneTest : IDisposable
+// Runs the stand-in engine with the console captured; a test fails on any logged missing receiver
+// or exception.
+public abstract class EngineTest : IDisposable
 {
 	readonly TextWriter console = Console.Out;
 	protected readonly StringWriter log = new StringWriter();
+
+	protected EngineTest()
+	{
+		Console.SetOut(log);
+		Engine.Reset();
+	}
+
+	protected static GameObject Obj(string name, params Type[] components)
+	{
+		var go = new GameObject(name);
+		foreach (Type t in components) go.AddComponent(t);
+		return go;
+	}
+
+	protected int Count(string text) => log.ToString().Split('\n').Count(l => l.Contains(text));
+
+	// Runs frames until the condition holds, for at most the given seconds.
+	protected bool Until(Func<bool> condition, float seconds)
+	{
+		for (float end = Time.time + seconds; Time.time < end; Engine.Frame())
+			if (condition()) return true;
+		return condition();
+	}
+
+	// The poses a placeholder mesh shows: pose k is the quad of vertices 4k to 4k+3.
+	protected static int[] Shown(MeshFilter filter)
+	{
+		Vector3[] v = filter.mesh.vertices;
+		return Enumerable.Range(0, v.Length / 4).Where(k => v[4 * k + 1].sqrMagnitude > 0).ToArray();
+	}
+
+	public void Dispose()
+	{
+		Console.SetOut(console);
+		Assert.DoesNotContain("has no receiver", log.ToString());
+		Assert.DoesNotContain("Exception", log.ToString());
+	}
+}
+
+// Builds the game's scene through play/ and feeds it the start's typed commands.
+public abstract class SceneTest : EngineTest
+{
 	protected Scene scene;
 
 	protected SceneTest()
 	{
-		Console.SetOut(log);
 		scene = Scene.Build();
 		Engine.Frame();
 	}
@@ -30,8 +71,6 @@ public abstract class SceneTest : IDisposable
 	protected T Get<T>(string name) => scene.Get<T>(name);
 
 	protected Vector3 Position(string name) => scene.objects[name].transform.position;
-
-	protected int Count(string text) => log.ToString().Split('\n').Count(l => l.Contains(text));
 
 	protected void StartGame() => Type("wait 1", "hover Play", "click", "wait 2.5");
 
@@ -57,27 +96,7 @@ public abstract class SceneTest : IDisposable
 		return stone;
 	}
 
-	// Runs frames until the condition holds, for at most the given seconds.
-	protected bool Until(Func<bool> condition, float seconds)
-	{
-		for (float end = Time.time + seconds; Time.time < end; Engine.Frame())
-			if (condition()) return true;
-		return condition();
-	}
-
-	// The poses a placeholder mesh shows: pose k is the quad of vertices 4k to 4k+3.
-	protected int[] Shown(string name)
-	{
-		Vector3[] v = Get<MeshFilter>(name).mesh.vertices;
-		return Enumerable.Range(0, v.Length / 4).Where(k => v[4 * k + 1].sqrMagnitude > 0).ToArray();
-	}
+	protected int[] Shown(string name) => Shown(Get<MeshFilter>(name));
 
 	protected Color Tile(int cell) => Get<MeshFilter>("Tiles").mesh.colors[cell * 4];
-
-	public void Dispose()
-	{
-		Console.SetOut(console);
-		Assert.DoesNotContain("has no receiver", log.ToString());
-		Assert.DoesNotContain("Exception", log.ToString());
-	}
 }
