@@ -39,15 +39,19 @@ public class GridTests : SceneTest
 	}
 
 	[Theory]
-	[InlineData(2, new[] { 10, 19, 28, 37 })]
-	[InlineData(3, new[] { 10, 20, 30, 40 })]
-	[InlineData(3, new[] { 16, 24, 32, 40 })]
-	[InlineData(1, new[] { 13, 14, 15, 16 })]
-	public void FourInALineAlongColumnsDiagonalsAndRowsCount(int row, int[] cells)
+	[InlineData(true, 2, new[] { 10, 19, 28, 37 })]
+	[InlineData(true, 3, new[] { 10, 20, 30, 40 })]
+	[InlineData(true, 3, new[] { 16, 24, 32, 40 })]
+	[InlineData(true, 1, new[] { 13, 14, 15, 16 })]
+	[InlineData(false, 2, new[] { 10, 19, 28, 37 })]
+	[InlineData(false, 3, new[] { 10, 20, 30, 40 })]
+	[InlineData(false, 3, new[] { 16, 24, 32, 40 })]
+	[InlineData(false, 1, new[] { 13, 14, 15, 16 })]
+	public void FourInALineAlongColumnsDiagonalsAndRowsCount(bool red, int row, int[] cells)
 	{
-		Fill(false, cells);
+		Fill(red, cells);
 		Evaluate(row);
-		Assert.Equal("blue", Balloons);
+		Assert.Equal(red ? "red" : "blue", Balloons);
 	}
 
 	[Fact]
