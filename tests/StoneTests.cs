@@ -83,11 +83,12 @@ public class StoneTests : SceneTest
 	}
 
 	[Fact]
-	public void TwoInALineMakeGuyOneSayTwoToGo()
+	public void SpecialSpotIsNiceAndTwoInALineMakeGuyOneSayTwoToGo()
 	{
 		StartGame();
 		Launch(2, 14.5f);
-		Type("wait 8");
+		Assert.True(Until(() => Shown("Guy1Sign").SequenceEqual(new[] { 0 }), 8));
+		Type("wait 4");
 		Launch(7, 14.5f);
 		Type("wait 8");
 		Launch(3, 14.5f);
