@@ -159,9 +159,6 @@ namespace UnityEngine
 			rotation = r;
 		}
 
-		public int childCount => children.Count;
-		public Transform GetChild(int index) => children[index];
-
 		public Vector3 TransformPoint(Vector3 p)
 		{
 			Vector3 local = localPosition + localRotation * Vector3.Scale(localScale, p);

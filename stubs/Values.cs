@@ -171,7 +171,6 @@ namespace UnityEngine
 		static readonly System.Random rng = new System.Random();
 		public static float value => (float)rng.NextDouble();
 		public static float Range(float min, float max) => min + (max - min) * value;
-		public static int Range(int min, int max) => max <= min ? min : rng.Next(min, max);
 	}
 
 	public struct Color
