@@ -50,7 +50,7 @@ public class Scene
 		return go;
 	}
 
-	static Renderer Rend(GameObject go)
+	public static Renderer Rend(GameObject go)
 	{
 		var r = go.AddComponent<Renderer>();
 		r.sharedMaterial = new Material { name = go.name };
@@ -59,10 +59,11 @@ public class Scene
 
 	static void Box(GameObject go, float x, float y, float z) => go.AddComponent<BoxCollider>().size = new Vector3(x, y, z);
 
-	static void Clips(GameObject go, float length, params string[] names)
+	public static Animation Clips(GameObject go, float length, params string[] names)
 	{
 		Animation anim = go.GetComponent<Animation>() ?? go.AddComponent<Animation>();
 		foreach (string n in names) anim.AddClip(new AnimationClip { name = n, length = length }, n);
+		return anim;
 	}
 
 	public static Mesh Quads(int count)

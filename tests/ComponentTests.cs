@@ -12,20 +12,6 @@ public class Spy : MonoBehaviour
 
 public class ComponentTests : EngineTest
 {
-	static Renderer Rend(GameObject go)
-	{
-		var r = go.AddComponent<Renderer>();
-		r.sharedMaterial = new Material();
-		return r;
-	}
-
-	static Animation Clips(GameObject go, params string[] names)
-	{
-		var anim = go.AddComponent<Animation>();
-		foreach (string n in names) anim.AddClip(new AnimationClip { name = n }, n);
-		return anim;
-	}
-
 	static void Near(Vector2 expected, Vector2 actual)
 	{
 		Assert.Equal(expected.x, actual.x, 3);
@@ -81,7 +67,7 @@ public class ComponentTests : EngineTest
 	public void AtlasClickShowsTheNextCellAndWrapsWithItsSound()
 	{
 		GameObject go = Obj("Atlas", typeof(AudioSource));
-		Renderer rend = Rend(go);
+		Renderer rend = Scene.Rend(go);
 		go.GetComponent<AudioSource>().clip = AudioClip.Create("tick", 4410, 1, 44100, false);
 		var atlas = go.AddComponent<OffsetOnClick>();
 		Engine.Frame();
@@ -98,7 +84,7 @@ public class ComponentTests : EngineTest
 	public void TextureOffsetScrollsByAmountsToPointsAndOverTime()
 	{
 		GameObject go = Obj("Flag");
-		Renderer rend = Rend(go);
+		Renderer rend = Scene.Rend(go);
 		var scroll = go.AddComponent<OffsettextureOnce>();
 		scroll.U = 0.25f;
 		scroll.V = 0.5f;
@@ -126,7 +112,7 @@ public class ComponentTests : EngineTest
 	public void CrocoPlayerLeansWithItsBendsAndPlaysItsClips()
 	{
 		GameObject go = Obj("Croco");
-		Animation anim = Clips(go, "skinpose", "walk", "push", "chomp", "sitpose", "bendL", "bendR", "queue");
+		Animation anim = Scene.Clips(go, 1, "skinpose", "walk", "push", "chomp", "sitpose", "bendL", "bendR", "queue");
 		var player = go.AddComponent<CrocoPlayer>();
 		Engine.Frame();
 		Assert.True(anim["sitpose"].enabled);
@@ -163,12 +149,12 @@ public class ComponentTests : EngineTest
 	public void BirdSwingsOnceAndBalloonsShowTheWinner()
 	{
 		GameObject bird = Obj("Bird");
-		Animation swing = Clips(bird, "BirdsmallRetard");
+		Animation swing = Scene.Clips(bird, 1, "BirdsmallRetard");
 		bird.AddComponent<BirdSwinger>();
 		GameObject go = Obj("Balloons", typeof(AudioSource));
-		Animation anim = Clips(go, "chute", "chuteshort", "balboucle", "defaultpos");
+		Animation anim = Scene.Clips(go, 1, "chute", "chuteshort", "balboucle", "defaultpos");
 		var balloons = go.AddComponent<BallonsMatSwitch>();
-		balloons.renderers = new[] { Rend(Obj("Balloon")) };
+		balloons.renderers = new[] { Scene.Rend(Obj("Balloon")) };
 		balloons.materials = new[] { new Material(), new Material(), new Material() };
 		GameObject red = Obj("Red"), blue = Obj("Blue");
 		red.SetActive(false);
@@ -205,13 +191,13 @@ public class ComponentTests : EngineTest
 		var rail = Obj("Rail").AddComponent<RailATC>();
 		rail.go = rail.reverse = true;
 		var uv = Obj("Belt").AddComponent<ScrollUV>();
-		Renderer belt = Rend(uv.gameObject);
+		Renderer belt = Scene.Rend(uv.gameObject);
 		var spin = Obj("Confetti").AddComponent<confetitreTourne>();
 		spin.theRotation = new Vector3(0, 90, 0);
 		var wiggle = Obj("Wiggle").AddComponent<wiggleSin>();
 		wiggle.amplitude = Vector3.right;
 		GameObject axis = Obj("Axis");
-		Renderer axisRend = Rend(axis);
+		Renderer axisRend = Scene.Rend(axis);
 		axis.AddComponent<feedaxis>();
 		axis.transform.position = new Vector3(2, 0, 0);
 		Obj("Spark").AddComponent<SelfDestroy>().sfDelay = 0.5f;
@@ -243,8 +229,8 @@ public class ComponentTests : EngineTest
 		tiles.AddComponent<MeshFilter>().sharedMesh = Scene.Quads(4);
 		var tile = tiles.AddComponent<TileColor>();
 		var cards = Obj("Cards").AddComponent<CardsMGMT>();
-		cards.circlMskObj = Rend(Obj("Mask")).transform;
-		cards.blackFadeObj = Rend(Obj("Fade")).transform;
+		cards.circlMskObj = Scene.Rend(Obj("Mask")).transform;
+		cards.blackFadeObj = Scene.Rend(Obj("Fade")).transform;
 		Engine.Frame();
 		Assert.Equal(main.gameDir.rotation, light.transform.rotation);
 		main.MenuDir();
