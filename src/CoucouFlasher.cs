@@ -309,6 +309,7 @@ public class CoucouFlasher : MonoBehaviour
 		cbTgt.SendMessage("Cuckblocked", cbTgtLine);
 		// Deeper lines get a longer, slower block poke: line 0 reaches 0.35 in 0.02 s, line 2
 		// reaches 1.05 in 0.08 s.
+		fpwaiting++;
 		StartCoroutine(FalsePunch(0.35f + (0.35f*cbTgtLine), 0.02f + (cbTgtLine*0.03f)));
 		source.PlayOneShot(bigCoucousound, 1f);
 	}

@@ -166,6 +166,7 @@ public class CrocoCrawler:MonoBehaviour{
 	
 	public virtual void ResetMNGR(){
 		StopAllCoroutines();
+		tailing = false;
 		ResetMe();
 	}
 	
@@ -175,6 +176,7 @@ public class CrocoCrawler:MonoBehaviour{
 		slideObj.position = restpos;
 		slideObj.LookAt(restpos + seg1);
 		lookatBlend = 0;
+		timermove = 0;
 		StartCoroutine(ResetCroco(0));
 		gamewon = false;
 		keepingStill = false;
@@ -276,7 +278,7 @@ public class CrocoCrawler:MonoBehaviour{
 			source.PlayOneShot(opensound, 1f);
 		}
 		// timermove is a field, so a second MoveCroc started while one is running shares and
-		// advances the same clock. It is reset only after the loop ends.
+		// advances the same clock. It is reset after the loop ends and by ResetMe.
 		while(timermove<approachTime){
 			var progress = timermove/approachTime;
 			var progresscurs = longueurall*progress;

@@ -70,9 +70,9 @@ public class CrocoPlayer : MonoBehaviour
 	
 		public virtual void switchanim (int number)
 	{
-			// number % 6 lies in 0..5 for non-negative input, so case 6 is never reached; a
-			// negative number gives a negative remainder and lands on skinpose.
-			int switcher = Mathf.FloorToInt(number % 6);
+			// number % 7 lies in 0..6 for non-negative input; a negative number gives a negative
+			// remainder and lands on skinpose.
+			int switcher = Mathf.FloorToInt(number % 7);
 			switch(switcher){
 			
 			case 6:
@@ -110,8 +110,6 @@ public class CrocoPlayer : MonoBehaviour
 			    break;
 			}
 			
-			// The log prints number % 4, which can differ from the switcher, e.g. 5 logs 1 but
-			// plays bendR.
-			print("played anim " + (number % 4));
+			print("played anim " + switcher);
 	}
 }

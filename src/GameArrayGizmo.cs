@@ -550,7 +550,7 @@ public class GameArrayGizmo : MonoBehaviour
 
 	/// <summary>
 	/// Best levels are cleared so the hints reflect only the current grid. Rows 1 to 7 each get
-	/// their own coroutine, started one frame apart.
+	/// their own coroutine, started one frame apart; the recap waits one more frame for row 7.
 	/// </summary>
 	public IEnumerator EvaluateGrid()
 	{
@@ -563,6 +563,7 @@ public class GameArrayGizmo : MonoBehaviour
 			StartCoroutine(EvaluateRow(i, 0F, false, false));
 			yield return null;
 		}
+		yield return null;
 		Debug.Log("EndTurn recap: red max: " + bestredlvl + " ,blue max: " + bestbluelvl);
 		// A hint is given only when the level changed since the last turn. Sign codes are 3 and 4
 		// for blue and 1 and 2 for red.

@@ -31,9 +31,8 @@ public class Guy1Player : MonoBehaviour
 		muteroutine = false;
 	}
     public void ShowSmllSign(){
-		// Stopping coroutines cancels a pending honk or eat sound, and muteroutine blocks new idle
-		// ones until the sign is hidden again.
-		StopAllCoroutines();
+		// muteroutine blocks new idle honks or eats, and their pending sounds, until the sign is
+		// hidden again.
 		muteroutine = true;
         anim["ShowSign"].normalizedTime = 0;
         anim["ShowSign"].speed = 1;

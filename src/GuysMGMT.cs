@@ -73,9 +73,10 @@ public class GuysMGMT : MonoBehaviour
 	public virtual void ResetMNGR ()
 	{
 		// Coroutines are stopped before ResetMe so none of them can change a flag after it has
-		// been reset.
+		// been reset. They restart only while the idle cycle is on.
 		this.StopAllCoroutines();
 		this.ResetMe();
+		if (!this.cycleidle) return;
 		this.StartCoroutine_Auto(this.RoutineDrink());
 		this.StartCoroutine_Auto(this.RoutineGratte());
 		this.StartCoroutine_Auto(this.RoutineEat());

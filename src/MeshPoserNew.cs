@@ -11,8 +11,8 @@ using UnityEngine;
 public class MeshPoserNew : MonoBehaviour
 {
 	/// <summary>
-	/// Start vertex index of each submesh, ascending. A submesh runs up to and including the next
-	/// entry's start vertex, and the last one runs to the end of the mesh.
+	/// Start vertex index of each submesh, ascending. A submesh runs up to the next entry's start
+	/// vertex, and the last one runs to the end of the mesh.
 	/// </summary>
 	public int[] submeshes;
 
@@ -263,9 +263,8 @@ public class MeshPoserNew : MonoBehaviour
 		{
 			int submesh = indices[n];
 			int first = this.submeshes[submesh];
-			// The upper bound is exclusive, and the +1 makes it take in the next submesh's first
-			// vertex as well.
-			int last = (submesh >= this.submeshes.Length - 1) ? this.zeroVertices.Length : (this.submeshes[submesh + 1] + 1);
+			// The upper bound is exclusive: the next submesh's first vertex.
+			int last = (submesh >= this.submeshes.Length - 1) ? this.zeroVertices.Length : this.submeshes[submesh + 1];
 			for (int i = first; i < last; i++)
 			{
 				this.modedVertices[i] = this.oriVertices[i];
@@ -300,7 +299,7 @@ public class MeshPoserNew : MonoBehaviour
 		{
 			int submesh = indices[n];
 			int first = this.submeshes[submesh];
-			int last = (submesh >= this.submeshes.Length - 1) ? this.zeroVertices.Length : (this.submeshes[submesh + 1] + 1);
+			int last = (submesh >= this.submeshes.Length - 1) ? this.zeroVertices.Length : this.submeshes[submesh + 1];
 			for (int i = first; i < last; i++)
 			{
 				this.modedVertices[i] = this.zeroVertices[i];
@@ -336,7 +335,7 @@ public class MeshPoserNew : MonoBehaviour
 		{
 			int submesh = indices[n];
 			int first = this.submeshes[submesh];
-			int last = (submesh >= this.submeshes.Length - 1) ? this.zeroVertices.Length : (this.submeshes[submesh + 1] + 1);
+			int last = (submesh >= this.submeshes.Length - 1) ? this.zeroVertices.Length : this.submeshes[submesh + 1];
 			for (int i = first; i < last; i++)
 			{
 				this.modedVertices[i] = this.oriVertices[i];
@@ -372,7 +371,7 @@ public class MeshPoserNew : MonoBehaviour
 		{
 			int submesh = indices[n];
 			int first = this.submeshes[submesh];
-			int last = (submesh >= this.submeshes.Length - 1) ? this.zeroVertices.Length : (this.submeshes[submesh + 1] + 1);
+			int last = (submesh >= this.submeshes.Length - 1) ? this.zeroVertices.Length : this.submeshes[submesh + 1];
 			for (int i = first; i < last; i++)
 			{
 				this.modedVertices[i] = this.zeroVertices[i];
@@ -445,12 +444,18 @@ public class MeshPoserNew : MonoBehaviour
 					yield return new WaitForSeconds(this.playingArray[j + 1] * 0.1f);
 					j += 2;
 				}
-				// Plays back down, and this backward pass always uses ShowPose, even when invert
-				// is set.
-				int k = this.playingArray.Length - 2;
+				// Plays back down, from the pose before the last to the second one.
+				int k = this.playingArray.Length - 4;
 				while (k > 1)
 				{
-					this.ShowPose(this.playingArray[k]);
+					if (!this.invert)
+					{
+						this.ShowPose(this.playingArray[k]);
+					}
+					else
+					{
+						this.ShowPoseInvert(this.playingArray[k]);
+					}
 					yield return new WaitForSeconds(this.playingArray[k + 1] * 0.1f);
 					k -= 2;
 				}
@@ -674,8 +679,8 @@ public class MeshPoserNew : MonoBehaviour
 		{
 			if (!this.submeshing)
 			{
-				this.SubMeshesBySep();
 				this.submeshing = true;
+				this.SubMeshesBySep();
 			}
 			this.findSubMeshesBySep = false;
 		}

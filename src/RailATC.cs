@@ -35,11 +35,10 @@ public partial class RailATC : MonoBehaviour {
 		}
 		if (go) {
 			if (!local) {
-				this.transform.Translate (direction*Time.deltaTime* speed*sens);
+				this.transform.Translate (direction*Time.deltaTime* speed*sens, Space.World);
 			}else{
-				// Rebuilds direction on the object's own axes; note Translate without a Space
-				// argument already applies self space.
-				this.transform.Translate ((direction.x*this.transform.right + direction.y*this.transform.up + direction.z*this.transform.forward) *Time.deltaTime* speed*sens);
+				// Rebuilds direction on the object's own axes, then moves along it in world space.
+				this.transform.Translate ((direction.x*this.transform.right + direction.y*this.transform.up + direction.z*this.transform.forward) *Time.deltaTime* speed*sens, Space.World);
 			}
 			
 		}

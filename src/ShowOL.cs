@@ -63,8 +63,8 @@ public partial class ShowOL : MonoBehaviour {
 	}
 
 	public virtual IEnumerator PlayDeactivAnim () {
-		// Starts at 0.1 and drains at 1.5 per second, so the pop-out lasts about 0.067s.
-		timeranim = 0.1f;
+		// Plays the curve back from its end, 1, at 1.5 per second, so the pop-out lasts about 0.67s.
+		timeranim = 1.0f;
         source.PlayOneShot(popsound, 1.0f);
 		while (timeranim > 0) {
 			float curvresult = popAnim.Evaluate (timeranim);

@@ -7,6 +7,7 @@ using System.Linq;
 namespace UnityEngine
 {
 	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
+	public enum Space { World, Self }
 
 	public class RangeAttribute : Attribute { public RangeAttribute(float min, float max) { } }
 	public class ExecuteInEditMode : Attribute { }
@@ -199,6 +200,6 @@ namespace UnityEngine
 
 		public void Rotate(float x, float y, float z) => localRotation = localRotation * Quaternion.Euler(x, y, z);
 		public void Rotate(Vector3 eulers) => Rotate(eulers.x, eulers.y, eulers.z);
-		public void Translate(Vector3 translation) => position = position + rotation * translation;
+		public void Translate(Vector3 translation, Space relativeTo) => position = position + (relativeTo == Space.World ? translation : rotation * translation);
 	}
 }

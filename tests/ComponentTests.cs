@@ -126,6 +126,9 @@ public class ComponentTests : EngineTest
 		player.switchanim(1);
 		Assert.True(anim["chomp"].enabled);
 		Assert.True(anim["bendR"].enabled);
+		player.switchanim(13);
+		Assert.True(anim["sitpose"].enabled);
+		Assert.Equal(1, Count("played anim 6"));
 	}
 
 	[Fact]
@@ -190,6 +193,9 @@ public class ComponentTests : EngineTest
 	{
 		var rail = Obj("Rail").AddComponent<RailATC>();
 		rail.go = rail.reverse = true;
+		var turned = Obj("Turned").AddComponent<RailATC>();
+		turned.go = turned.local = true;
+		rail.transform.rotation = turned.transform.rotation = Quaternion.Euler(0, 90, 0);
 		var uv = Obj("Belt").AddComponent<ScrollUV>();
 		Renderer belt = Scene.Rend(uv.gameObject);
 		var spin = Obj("Confetti").AddComponent<confetitreTourne>();
@@ -202,9 +208,10 @@ public class ComponentTests : EngineTest
 		axis.transform.position = new Vector3(2, 0, 0);
 		Obj("Spark").AddComponent<SelfDestroy>().sfDelay = 0.5f;
 		Engine.Frame();
-		GameObject spark = GameObject.FindGameObjectsWithTag("Untagged")[5];
+		GameObject spark = GameObject.FindGameObjectsWithTag("Untagged")[6];
 		Engine.Run(0.98f);
 		Assert.Equal(-1, rail.transform.position.x, 2);
+		Assert.Equal(-1, turned.transform.position.z, 2);
 		Near(new Vector2(0.2f, 0.2f), belt.material.mainTextureOffset);
 		Assert.Equal(Vector3.right.ToString(), spin.transform.forward.ToString());
 		Assert.Equal(Mathf.Sin(1), wiggle.transform.position.x, 3);

@@ -63,6 +63,22 @@ public class CrocoTests : SceneTest
 	}
 
 	[Fact]
+	public void ResetDuringAnApproachRestsTheCrocoForAFreshStartAndIdleSwishes()
+	{
+		StartGame();
+		var croco = Get<CrocoCrawler>("Croco");
+		Launch(3, 16.5f);
+		Assert.True(Until(() => Vector3.Distance(croco.restpos, Position("CrocoBody")) > 0, 8));
+		Type("wait 0.3", "hover Reset", "click", "wait 4");
+		Assert.Equal(croco.restpos, Position("CrocoBody"));
+		Assert.False(body.GetBool("queueB"));
+		Assert.True(Until(() => body.GetBool("queueB"), 20));
+		Launch(3, 16.5f);
+		Assert.True(Until(() => Vector3.Distance(croco.restpos, Position("CrocoBody")) > 0, 8));
+		Assert.True(Vector3.Distance(croco.restpos, Position("CrocoBody")) < 0.1f);
+	}
+
+	[Fact]
 	public void TailSwishesWhileRestingOnlyInAGame()
 	{
 		Assert.False(Until(() => body.GetBool("queueB"), 20));

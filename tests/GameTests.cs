@@ -17,7 +17,10 @@ public class GameTests : SceneTest
 		MouseAt(Position("Speed") + new Vector3(0.5f, 0, 0.5f));
 		Type("wait 0.1");
 		Assert.NotEqual(looking, face.rotation);
-		Type("mouse 5 5", "wait 0.5");
+		Type("mouse 5 5", "wait 0.1");
+		Assert.InRange(overlay.localPosition.z, 0, 0.2f);
+		Assert.InRange(Get<Renderer>("BlackBack").sharedMaterial.color.a, 0.2f, 0.5f);
+		Type("wait 0.7");
 		Assert.Equal(-1, overlay.localPosition.z);
 	}
 
@@ -98,9 +101,12 @@ public class GameTests : SceneTest
 	[Fact]
 	public void GuysLiveTheirIdleLifeInAGame()
 	{
+		Get<GuysMGMT>("Guys").avionvar = 0;
 		StartGame();
+		Type("hover Menu", "click", "wait 3", "hover Play", "click", "wait 2.5");
 		var seen = new HashSet<string>();
-		bool chomped = false;
+		bool chomped = false, flying = false;
+		int planes = 0;
 		string[] clips = { "drink", "Gratte", "eat", "klaxonne", "Avion" };
 		Until(() =>
 		{
@@ -108,8 +114,11 @@ public class GameTests : SceneTest
 				foreach (string clip in clips)
 					if (Get<Animation>(guy)[clip]?.enabled == true) seen.Add(clip);
 			chomped |= scene.objects["ExplosionY"].activeSelf;
+			planes += !flying && Get<Animation>("Guy2")["Avion"].enabled ? 1 : 0;
+			flying = Get<Animation>("Guy2")["Avion"].enabled;
 			return false;
-		}, 125);
+		}, 120);
+		Assert.Equal(1, planes);
 		Assert.Contains("drink", seen);
 		Assert.Contains("Gratte", seen);
 		Assert.Contains("Avion", seen);
@@ -136,9 +145,12 @@ public class GameTests : SceneTest
 		StartGame();
 		Get<Guy1Player>("Guy1").debugAnim = true;
 		Animation anim = Get<Animation>("Guy1");
-		Type("hover Guy1", "click", "wait 0.1");
-		Assert.True(anim["eat"].enabled);
-		Type("wait 0.5", "click", "wait 0.1");
-		Assert.True(anim["ShowSign"].enabled);
+		Type("hover Guy1");
+		foreach (string clip in new[] { "eat", "ShowSign", "ShowSign", "klaxonne", "Defaultpose", "klaxonneloop" })
+		{
+			Type("click", "wait 0.1");
+			Assert.True(anim[clip].enabled);
+			Type("wait 0.5");
+		}
 	}
 }

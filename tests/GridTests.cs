@@ -74,6 +74,16 @@ public class GridTests : SceneTest
 	}
 
 	[Fact]
+	public void EndOfTurnRecapCountsRowSeven()
+	{
+		Fill(true, 68, 69);
+		grid.StartCoroutine(grid.EvaluateGrid());
+		Engine.Run(0.5f);
+		Assert.Equal(1, Count("red max: 2"));
+		Assert.Equal(1, Count("Red: Two to go"));
+	}
+
+	[Fact]
 	public void LineOfSevenIsTheLuckySeven()
 	{
 		Fill(true, 10, 11, 12, 13, 14, 15, 16);

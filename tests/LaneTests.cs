@@ -25,6 +25,7 @@ public class LaneTests : SceneTest
 		Type("wait 0.2");
 		if (!objClick)
 		{
+			lane.GetComponent<LaneClick>().SwitchLaunchPhase(false);
 			Assert.Equal(-13, stone.transform.position.z);
 			lane.GetComponent<LaneClick>().SwitchLaunchPhase(true);
 		}

@@ -32,8 +32,8 @@ public class PoserTests : EngineTest
 		poser.ShowPose(0);
 		poser.AddPose(2);
 		Assert.Equal(new[] { 0, 1, 3 }, Shown(poser));
-		poser.ClearPose(0);
-		Assert.Equal(new[] { 0 }, Shown(poser));
+		poser.ClearPose(2);
+		Assert.Equal(new[] { 1, 3 }, Shown(poser));
 	}
 
 	[Theory]
@@ -58,7 +58,7 @@ public class PoserTests : EngineTest
 	[Theory]
 	[InlineData(0, 1)]
 	[InlineData(1, 1)]
-	[InlineData(2, 2)]
+	[InlineData(2, 1)]
 	[InlineData(3, 2)]
 	public void PlayAnimStepsThroughPosesWithTheirDelays(int mode, int poseAfterASecond)
 	{
@@ -69,6 +69,19 @@ public class PoserTests : EngineTest
 		Assert.Equal(new[] { 2 }, Shown(poser));
 		Engine.Run(0.5f);
 		Assert.Equal(new[] { poseAfterASecond }, Shown(poser));
+	}
+
+	[Fact]
+	public void PingPongGoesBackDownWithoutHoldingItsEndsAndKeepsInvert()
+	{
+		MeshPoserNew poser = Poser(new[] { "0", "1", "2" });
+		poser.invert = true;
+		poser.playingArray = new[] { 0, 5, 1, 5, 2, 5 };
+		poser.StartCoroutine(poser.NowPlaying(2));
+		var hidden = new List<int>();
+		for (int step = 0; step < 5; step++, Engine.Run(0.5f))
+			hidden.Add(Enumerable.Range(0, 4).Except(Shown(poser)).Single());
+		Assert.Equal(new[] { 0, 1, 2, 1, 0 }, hidden);
 	}
 
 	[Fact]
@@ -95,6 +108,10 @@ public class PoserTests : EngineTest
 		poser.findSubMeshesBySep = true;
 		Engine.Frame();
 		Assert.Equal(new[] { 0, 4, 8, 12 }, poser.submeshes);
+		poser.maxSubmeshes = 2;
+		poser.findSubMeshesBySep = true;
+		Engine.Frame();
+		Assert.Equal(new[] { 0, 4 }, poser.submeshes);
 	}
 
 	[Fact]

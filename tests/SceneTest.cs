@@ -37,11 +37,14 @@ public abstract class EngineTest : IDisposable
 		return condition();
 	}
 
-	// The poses a placeholder mesh shows: pose k is the quad of vertices 4k to 4k+3.
+	// The poses a placeholder mesh shows: pose k is the quad of vertices 4k to 4k+3, shown whole
+	// or not at all.
 	protected static int[] Shown(MeshFilter filter)
 	{
-		Vector3[] v = filter.mesh.vertices;
-		return Enumerable.Range(0, v.Length / 4).Where(k => v[4 * k + 1].sqrMagnitude > 0).ToArray();
+		int[] corners = Enumerable.Range(0, filter.mesh.vertexCount).Where(i => filter.mesh.vertices[i].sqrMagnitude > 0).ToArray();
+		int[] quads = corners.Select(i => i / 4).Distinct().ToArray();
+		Assert.Equal(quads.Length * 4, corners.Length);
+		return quads;
 	}
 
 	public void Dispose()
