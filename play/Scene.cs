@@ -23,12 +23,12 @@ public class Scene
 	{
 		string[] w = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
 		if (w.Length == 0) return;
-		if (w[0] == "mouse" && w.Length == 3) Input.mousePosition = new Vector3(Number(w[1]), Number(w[2]), 0);
+		if (w[0] == "mouse" && w.Length == 3 && Number(w[1], out float x) && Number(w[2], out float y)) Input.mousePosition = new Vector3(x, y, 0);
 		else if (w[0] == "hover" && w.Length == 2 && objects.ContainsKey(w[1]))
 			Input.mousePosition = Camera.main.WorldToScreenPoint(objects[w[1]].transform.position);
 		else if (w[0] == "click") Frame(Engine.Click);
 		else if (w[0] == "key" && w.Length == 2) Frame(() => Engine.Key(w[1]));
-		else if (w[0] == "wait" && w.Length == 2) Engine.Run(Number(w[1]));
+		else if (w[0] == "wait" && w.Length == 2 && Number(w[1], out float seconds)) Engine.Run(seconds);
 		else Console.WriteLine("? " + line);
 	}
 
@@ -38,7 +38,7 @@ public class Scene
 		Engine.Frame();
 	}
 
-	static float Number(string s) => float.Parse(s, CultureInfo.InvariantCulture);
+	static bool Number(string s, out float f) => float.TryParse(s, NumberStyles.Float, CultureInfo.InvariantCulture, out f);
 
 	GameObject Obj(string name, GameObject parent, float x, float y, float z, params Type[] components)
 	{
@@ -175,7 +175,7 @@ public class Scene
 		Engine.Asset(shine);
 
 		GameObject croco = Obj("Croco", null, 0, 0, 0, typeof(AudioSource));
-		GameObject crocoBody = Obj("CrocoBody", croco, 4.5f, 0, 5.2f, typeof(Animator), typeof(CrocoAnim));
+		GameObject crocoBody = Obj("CrocoBody", croco, -1.35f, 0, 5.2f, typeof(Animator), typeof(CrocoAnim));
 		GameObject crocoHead = Obj("CrocoHead", crocoBody, 0, 0.1f, 0.4f);
 
 		GameObject guys = Obj("Guys", null, 0, 0, 0);
@@ -221,9 +221,9 @@ public class Scene
 		gridScript.chevalet = chevalet.transform;
 
 		var crawler = croco.AddComponent<CrocoCrawler>();
-		crawler.restpos = new Vector3(4.5f, 0, 5.2f);
-		crawler.turnpos = new Vector3(3.4f, 0, 5.2f);
-		crawler.waitpos = new Vector3(3.4f, 0, 3.6f);
+		crawler.restpos = new Vector3(-1.35f, 0, 5.2f);
+		crawler.turnpos = new Vector3(-0.25f, 0, 5.2f);
+		crawler.waitpos = new Vector3(-0.25f, 0, 3.6f);
 		crawler.fillet = 0.3f;
 		crawler.grid = grid.transform;
 		crawler.guysObj = guys.transform;
@@ -256,7 +256,7 @@ public class Scene
 		clockButton.scrollAmount = 0.1f;
 		clockButton.playcoucou = true;
 
-		GameObject pad = Obj("Pad", null, 1.575f, 0, -13, typeof(AudioSource));
+		GameObject pad = Obj("Pad", null, 1.575f, 0, -7.5f, typeof(AudioSource));
 		pad.layer = 8;
 		Box(pad, 3.15f, 0.1f, 1.5f);
 		Rend(pad);
@@ -266,8 +266,7 @@ public class Scene
 		lpad.grid = grid.transform;
 		lpad.coucou = house.transform;
 		lpad.LpadObj = pad;
-		lpad.minPow = 10;
-		lpad.throwPow = 10;
+		lpad.defaultStonePos = new Vector3(2.25f, 0, -7.5f);
 
 		GameObject back = Obj("BlackBack", null, 1.5f, 9, -4);
 		Rend(back).sharedMaterial.color = new Color(0, 0, 0, 0);
@@ -331,7 +330,7 @@ public class Scene
 
 	Transform Stone(string name, bool red)
 	{
-		GameObject stone = Obj(name, null, 0, 0, -13, typeof(SphereCollider), typeof(AudioSource));
+		GameObject stone = Obj(name, null, 0, 0, -7.5f, typeof(SphereCollider), typeof(AudioSource));
 		stone.tag = "Stone";
 		stone.layer = 2;
 		stone.GetComponent<SphereCollider>().radius = 0.15f;
@@ -339,8 +338,6 @@ public class Scene
 		var pierre = stone.AddComponent<Pierre2>();
 		pierre.redness = red;
 		pierre.murZ = 4.1f;
-		pierre.vitesse = 4;
-		pierre.speedCurve = new AnimationCurve(new Keyframe(0, 0, 2, 2), new Keyframe(1, 1));
 		Engine.Asset(stone);
 		return stone.transform;
 	}

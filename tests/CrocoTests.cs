@@ -6,6 +6,7 @@ using Xunit;
 public class CrocoTests : SceneTest
 {
 	Animator body => Get<Animator>("CrocoBody");
+	float reach;
 
 	// Follows the croco while the stone lands past the back edge, until the croco is back at rest
 	// and the next stone is loaded.
@@ -19,6 +20,7 @@ public class CrocoTests : SceneTest
 		Assert.True(Until(() =>
 		{
 			moves.Add(body.GetInteger("myanim"));
+			reach = System.Math.Max(reach, Position("CrocoBody").x);
 			exploded |= scene.objects["ExplosionR"].activeSelf;
 			Transform head = scene.objects["CrocoHead"].transform;
 			Transform food = Get<CrocoCrawler>("Croco").foodtgt;
@@ -37,7 +39,8 @@ public class CrocoTests : SceneTest
 	public void CrocoWalksToANearRowStoneAndEatsIt()
 	{
 		var headAngles = new List<(float body, float food)>();
-		HashSet<int> moves = Eat(3, 16.5f, headAngles);
+		HashSet<int> moves = Eat(2, 11.5f, headAngles);
+		Assert.True(reach < 1);
 		Assert.Contains(1, moves);
 		Assert.DoesNotContain(2, moves);
 		Assert.True(headAngles.Last().body <= 60.01f);
@@ -47,14 +50,14 @@ public class CrocoTests : SceneTest
 	[Fact]
 	public void CrocoIceSlidesToAFarRowStone()
 	{
-		Assert.Contains(2, Eat(7, 16.5f, new List<(float, float)>()));
+		Assert.Contains(2, Eat(7, 11.5f, new List<(float, float)>()));
 	}
 
 	[Fact]
 	public void LandingAroundTheEdgeOnlyFakesAnApproach()
 	{
 		StartGame();
-		Pierre2 stone = Launch(5, 15.6f);
+		Pierre2 stone = Launch(5, 10.1f);
 		Assert.True(Until(() => body.GetInteger("myanim") == 1, 4));
 		Assert.True(Until(() => Shown("Guy3Sign").Contains(16), 10));
 		Assert.True(Until(() => Stones().Length == 2, 10));
@@ -67,13 +70,13 @@ public class CrocoTests : SceneTest
 	{
 		StartGame();
 		var croco = Get<CrocoCrawler>("Croco");
-		Launch(3, 16.5f);
+		Launch(3, 11.5f);
 		Assert.True(Until(() => Vector3.Distance(croco.restpos, Position("CrocoBody")) > 0, 8));
 		Type("wait 0.3", "hover Reset", "click", "wait 4");
 		Assert.Equal(croco.restpos, Position("CrocoBody"));
 		Assert.False(body.GetBool("queueB"));
 		Assert.True(Until(() => body.GetBool("queueB"), 20));
-		Launch(3, 16.5f);
+		Launch(3, 11.5f);
 		Assert.True(Until(() => Vector3.Distance(croco.restpos, Position("CrocoBody")) > 0, 8));
 		Assert.True(Vector3.Distance(croco.restpos, Position("CrocoBody")) < 0.1f);
 	}

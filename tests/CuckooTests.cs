@@ -34,7 +34,7 @@ public class CuckooTests : SceneTest
 	public void ClickOnTheClockWithNothingInFrontIsAFakePoke()
 	{
 		StartGame();
-		Pierre2 stone = Launch(5, 15);
+		Pierre2 stone = Launch(5, 9.5f);
 		Type("hover Clock", "click", "wait 0.1");
 		Assert.Equal(0.5f, Get<CoucouFlasher>("Coucou").bird.localPosition.x, 2);
 		Type("wait 6");

@@ -47,9 +47,9 @@ public class GameTests : SceneTest
 	public void ResetClearsTheBoardAndGivesRedTheTurn()
 	{
 		StartGame();
-		Launch(5, 14.5f);
+		Launch(5, 9);
 		Type("wait 8");
-		Launch(3, 16.5f);
+		Launch(3, 11.5f);
 		Type("wait 2", "hover Reset", "click", "wait 1");
 		Assert.All(Get<MeshFilter>("Tiles").mesh.colors, c => Assert.Equal(Color.white, c));
 		Pierre2 stone = Assert.Single(Stones());

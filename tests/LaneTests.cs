@@ -26,7 +26,7 @@ public class LaneTests : SceneTest
 		if (!objClick)
 		{
 			lane.GetComponent<LaneClick>().SwitchLaunchPhase(false);
-			Assert.Equal(-13, stone.transform.position.z);
+			Assert.Equal(-7.5f, stone.transform.position.z);
 			lane.GetComponent<LaneClick>().SwitchLaunchPhase(true);
 		}
 		Assert.Equal(new Vector3(0.875f, 0, -19.5f).ToString(), stone.transform.position.ToString());

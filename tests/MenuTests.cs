@@ -28,7 +28,8 @@ public class MenuTests : SceneTest
 		Assert.Equal(new[] { 4 }, Shown("MenuSign").Take(1));
 		Type("click", "click", "wait 0.5");
 		Assert.Equal(1, Count("OpenURL https://twitter.com/examplestudio"));
-		Type("mouse 5 5", "wait 0.1");
+		Type("mouse 5 5", "mouse a b", "wait 0.1");
+		Assert.Equal(1, Count("? mouse a b"));
 		Assert.Equal(0, Shown("MenuSign")[0]);
 		Type("hover Title", "click", "hover Jingle", "click", "wait 1.2");
 		Assert.Equal(Position("MenuCam"), Camera.main.transform.position);
@@ -50,7 +51,7 @@ public class MenuTests : SceneTest
 		Assert.Equal(new[] { 0 }, Shown("PosterOverlay"));
 		Pierre2 stone = Assert.Single(Stones());
 		Assert.True(stone.redness);
-		Assert.Equal(new Vector3(1.575f, 0, -13).ToString(), stone.transform.position.ToString());
+		Assert.Equal(new Vector3(1.575f, 0, -7.5f).ToString(), stone.transform.position.ToString());
 		Assert.Equal(new Vector2(1, 0.5f), Get<Renderer>("Page").material.mainTextureOffset);
 	}
 

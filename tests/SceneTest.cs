@@ -85,7 +85,7 @@ public abstract class SceneTest : EngineTest
 		Type(FormattableString.Invariant($"mouse {p.x} {p.y}"));
 	}
 
-	protected static Vector3 Lane(int lane) => new Vector3(lane * 0.35f - 0.175f, 0, -13);
+	protected static Vector3 Lane(int lane) => new Vector3(lane * 0.35f - 0.175f, 0, -7.5f);
 
 	// Aims the loaded stone at a lane, then launches it through the lane manager with the meter
 	// value that gives this power.
