@@ -41,7 +41,8 @@ public abstract class EngineTest : IDisposable
 	// or not at all.
 	protected static int[] Shown(MeshFilter filter)
 	{
-		int[] corners = Enumerable.Range(0, filter.mesh.vertexCount).Where(i => filter.mesh.vertices[i].sqrMagnitude > 0).ToArray();
+		Vector3[] v = filter.mesh.vertices;
+		int[] corners = Enumerable.Range(0, v.Length).Where(i => v[i].sqrMagnitude > 0).ToArray();
 		int[] quads = corners.Select(i => i / 4).Distinct().ToArray();
 		Assert.Equal(quads.Length * 4, corners.Length);
 		return quads;
