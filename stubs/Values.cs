@@ -221,10 +221,10 @@ namespace UnityEngine
 
 	public struct Keyframe
 	{
-		public float time, value, inTangent, outTangent;
+		public float time, value;
 		public Keyframe(float time, float value)
 		{
-			this.time = time; this.value = value; inTangent = outTangent = 0;
+			this.time = time; this.value = value;
 		}
 	}
 
@@ -250,9 +250,8 @@ namespace UnityEngine
 			Keyframe k0 = keys[i - 1], k1 = keys[i];
 			float dt = k1.time - k0.time;
 			if (dt <= 0) return k1.value;
-			float s = (t - k0.time) / dt, s2 = s * s, s3 = s2 * s;
-			return (2 * s3 - 3 * s2 + 1) * k0.value + (s3 - 2 * s2 + s) * dt * k0.outTangent
-				+ (-2 * s3 + 3 * s2) * k1.value + (s3 - s2) * dt * k1.inTangent;
+			float s = (t - k0.time) / dt;
+			return k0.value + (k1.value - k0.value) * s * s * (3 - 2 * s);
 		}
 	}
 }
