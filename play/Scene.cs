@@ -207,8 +207,6 @@ public class Scene
 		tiles.AddComponent<MeshFilter>().sharedMesh = Quads(81);
 		tiles.AddComponent<TileColor>();
 		var gridScript = grid.AddComponent<GameArrayGizmo>();
-		gridScript.lignes = 9;
-		gridScript.colonnes = 9;
 		gridScript.blockSize = 0.35f;
 		gridScript.tileObj = tiles.transform;
 		gridScript.shineObj = shine.transform;

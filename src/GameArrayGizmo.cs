@@ -6,8 +6,8 @@ public class GameArrayGizmo : MonoBehaviour
 {
 
 	public Vector3 origin;
-	public int lignes = 6;
-	public int colonnes = 6;
+	public int lignes = 9;
+	public int colonnes = 9;
 	public float blockSize = 0.5f;
 	public Transform tileObj;
 	public Transform shineObj;

@@ -29,11 +29,11 @@ public class Guy3Player : MonoBehaviour
 	public virtual void Start ()
 	{
 		this.anim = (Animation) this.GetComponent(typeof(Animation));
-		// With Once, these clips stop at their end and do not loop, so a shown sign stays up until
-		// it is played in reverse.
+		// The sign clips hold their last frame, so a shown sign stays up until it is played in
+		// reverse.
 		this.anim["drink"].wrapMode = UnityEngine.WrapMode.Once;
-		this.anim["showsign"].wrapMode = UnityEngine.WrapMode.Once;
-		this.anim["showsignsmll"].wrapMode = UnityEngine.WrapMode.Once;
+		this.anim["showsign"].wrapMode = UnityEngine.WrapMode.ClampForever;
+		this.anim["showsignsmll"].wrapMode = UnityEngine.WrapMode.ClampForever;
 	}
 	
 	/// <summary>

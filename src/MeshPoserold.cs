@@ -30,8 +30,12 @@ public class MeshPoserold : MonoBehaviour
 
 	public virtual void OnValidate()
 	{
-		// Only the first pose string gets formatted.
-		this.FormatString(0);
+		// Only the first pose string gets formatted, and only while it has commas or is one short
+		// value: read again, a formatted string such as "0312" would be taken as one number.
+		if (this.poses.Length > 0 && (this.poses[0].Contains(",") || this.poses[0].Length < 3))
+		{
+			this.FormatString(0);
+		}
 	}
 
 	public virtual void Start()

@@ -173,7 +173,7 @@ public class Pierre2 : MonoBehaviour
                         landingplace = murZ - overland;
                     }
                     crocofood = true;
-                    landingtime = (1.0f - curvepos) * vitesse + 0.1f;
+                    landingtime = (1.0f - curvepos) * triptime + 0.1f;
 
                     // First slides delay the crocodile by 0.5 s through the Delayed coroutines and
                     // lengthen the landing time to match.
@@ -199,7 +199,7 @@ public class Pierre2 : MonoBehaviour
                 {
                     if (longueurlocale > 0.35f)
                     {
-                        landingtime = (1.0f - curvepos) * vitesse + 0.1f;
+                        landingtime = (1.0f - curvepos) * triptime + 0.1f;
                         if (firstslide)
                         {
                             StartCoroutine(DelayedCrocoFakeComes(transform, new Vector3(transform.position.x, 0.14f, landingplace), landingtime));
@@ -297,7 +297,8 @@ public class Pierre2 : MonoBehaviour
 
     public virtual IEnumerator Stopped(bool endturn)
     {
-        // Row from x. Stones resting at or behind blocksize keep index 0 and fill no cell.
+        // Row from x. Stones resting at or behind blocksize, or pushed off the board, keep index 0
+        // and fill no cell.
         maligne = Mathf.FloorToInt(transform.position.x / blocksize);
         //choix de la case de la grille
         if (transform.position.z > layupmin)
@@ -305,7 +306,7 @@ public class Pierre2 : MonoBehaviour
             if (transform.position.z < maxZ)
             {
                 curindex = 0;
-                if (transform.position.z > blocksize)
+                if (transform.position.z > blocksize && !ringout)
                 {
                     curindex = FindIndex();
                     StartCoroutine(gridscript.FillBlockEva(curindex, redness));

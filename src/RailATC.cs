@@ -11,8 +11,8 @@ public partial class RailATC : MonoBehaviour {
 	float sens = 1.0f;
 	Vector3 oriPos = Vector3.zero;
 	/// <summary>
-	/// sens is only recomputed when the inspector validates, so setting reverse from code at
-	/// runtime does not change direction.
+	/// sens is recomputed at Start and when the inspector validates, so setting reverse from code
+	/// later does not change direction.
 	/// </summary>
 	public virtual void OnValidate () {
 		if (reverse) {
@@ -23,6 +23,7 @@ public partial class RailATC : MonoBehaviour {
 	}
 
 	public virtual void Start () {
+		OnValidate ();
 		oriPos = this.transform.position;
 	}
 

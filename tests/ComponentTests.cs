@@ -209,8 +209,11 @@ public class ComponentTests : EngineTest
 		Obj("Spark").AddComponent<SelfDestroy>().sfDelay = 0.5f;
 		Engine.Frame();
 		GameObject spark = GameObject.FindGameObjectsWithTag("Untagged")[6];
+		var built = Obj("Built").AddComponent<RailATC>();
+		built.go = built.reverse = true;
 		Engine.Run(0.98f);
 		Assert.Equal(-1, rail.transform.position.x, 2);
+		Assert.Equal(-0.98f, built.transform.position.x, 2);
 		Assert.Equal(-1, turned.transform.position.z, 2);
 		Near(new Vector2(0.2f, 0.2f), belt.material.mainTextureOffset);
 		Assert.Equal(Vector3.right.ToString(), spin.transform.forward.ToString());

@@ -9,7 +9,7 @@ public class CrocoTests : SceneTest
 	float reach;
 
 	// Follows the croco while the stone lands past the back edge, until the croco is back at rest
-	// and the next stone is loaded.
+	// and the next stone is loaded; the chomp must wait for the stone to come to rest.
 	// headAngles gets, while the croco eyes its food, the head's angle to the body and to the food.
 	HashSet<int> Eat(int lane, float power, List<(float body, float food)> headAngles)
 	{
@@ -17,11 +17,14 @@ public class CrocoTests : SceneTest
 		Pierre2 stone = Launch(lane, power);
 		var moves = new HashSet<int>();
 		bool exploded = false;
+		float z = 0, zAtChomp = 0;
 		Assert.True(Until(() =>
 		{
 			moves.Add(body.GetInteger("myanim"));
 			reach = System.Math.Max(reach, Position("CrocoBody").x);
+			if (!exploded && scene.objects["ExplosionR"].activeSelf) zAtChomp = z;
 			exploded |= scene.objects["ExplosionR"].activeSelf;
+			if (stone != null) z = stone.transform.position.z;
 			Transform head = scene.objects["CrocoHead"].transform;
 			Transform food = Get<CrocoCrawler>("Croco").foodtgt;
 			if (food != null)
@@ -29,6 +32,7 @@ public class CrocoTests : SceneTest
 			return stone == null;
 		}, 12));
 		Assert.True(exploded);
+		Assert.Equal(z, zAtChomp);
 		Assert.Equal(new[] { 0 }, Shown("Guy3Sign").Take(1));
 		Assert.True(Until(() => Stones().Length == 1 && !Stones()[0].redness, 6));
 		Assert.Equal(Get<CrocoCrawler>("Croco").restpos, Position("CrocoBody"));
@@ -39,7 +43,7 @@ public class CrocoTests : SceneTest
 	public void CrocoWalksToANearRowStoneAndEatsIt()
 	{
 		var headAngles = new List<(float body, float food)>();
-		HashSet<int> moves = Eat(2, 11.5f, headAngles);
+		HashSet<int> moves = Eat(2, 12.8f, headAngles);
 		Assert.True(reach < 1);
 		Assert.Contains(1, moves);
 		Assert.DoesNotContain(2, moves);

@@ -32,9 +32,9 @@ public class GridTests : SceneTest
 		Assert.Equal(Vector2.zero, Get<Renderer>("Guy2Flag").material.mainTextureOffset);
 		Assert.True(Get<Animation>("Guy2")["Drapeau"].enabled);
 		Assert.Equal(new Vector2(1, 1), Get<Renderer>("Page").material.mainTextureOffset);
-		Type("wait 3");
-		Assert.True(Get<Animation>("Guy3")["showsignsmll"].enabled);
-		Type("wait 23");
+		Type("wait 5");
+		Assert.True(Get<Animation>("Guy3")["showsignsmll"].normalizedTime >= 1);
+		Type("wait 21");
 		Assert.Equal(Position("MenuCam"), Camera.main.transform.position);
 	}
 

@@ -123,6 +123,8 @@ public class PoserTests : EngineTest
 		old.poses = new[] { "3,12,0,-1" };
 		Engine.Frame();
 		Assert.Equal("0312", old.poses[0]);
+		old.OnValidate();
+		Assert.Equal("0312", old.poses[0]);
 		old.refresh = true;
 		Engine.Frame();
 		Assert.Empty(Shown(old));
