@@ -54,6 +54,7 @@ public class Guy2Player : MonoBehaviour
     public void PlayAvion(){
         if(!debugAnim){
             anim.Play("Avion");
+            anim["DodoPose"].speed = 1;
             // The clip on this AudioSource starts 0.5 s into the plane animation, and DodoPose is
             // queued to follow it.
             source.PlayDelayed(0.5f);
@@ -79,6 +80,7 @@ public class Guy2Player : MonoBehaviour
 
     public IEnumerator switchanim(int number){
         int animnum = Mathf.FloorToInt(number%6);
+        anim["DodoPose"].speed = 1;
         switch (animnum){
         case 5:
             anim.Stop();

@@ -129,8 +129,8 @@ public class LpadMGMT : MonoBehaviour {
 	}
 	
 	public void Click () {
-		// Lane 0 marks a pointer off the pad, so a stone is launched only with a lane selected and
-		// a stone loaded.
+		// Lane 0 marks a pointer off the pad and lane 1 faces the board's black border row, so a
+		// stone is launched only from lanes 2 to 8 and with a stone loaded.
 		if(loaded && activelane > 1){ //if playstone is in the pipe, send it
 			rend.material.SetFloat("_Lane", activelane*laneRatio+laneOffset);
 			source.PlayOneShot(launchsound, 1);

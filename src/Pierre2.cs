@@ -131,6 +131,7 @@ public class Pierre2 : MonoBehaviour
         // below stays unambiguous.
         if (longueurlocale < DistToCrash + 0.0505f && longueurlocale > DistToCrash - 0.0505f)
         {
+            longueur -= longueurlocale - (DistToCrash - 0.0505f);
             longueurlocale = DistToCrash - 0.0505f;
         }
 

@@ -70,9 +70,8 @@ public partial class TileColor : MonoBehaviour {
 		pinging = true;
 		float decal = Time.time;
 		while (pinging) {
-			// Oscillates 0 to 1 at twice the time rate; decal offsets the phase from the start
-			// time.
-			frac = Mathf.PingPong ( Time.time*2 - decal,1);
+			// Oscillates 0 to 1 at twice the time rate, from 0 at the start time decal.
+			frac = Mathf.PingPong ( (Time.time - decal)*2,1);
 			
 			Color32 colblend = Color32.Lerp (fillcollori, fillcol, frac);
 			for (int j = 0; j < 4; j++) {

@@ -34,13 +34,15 @@ public class sonoBlaster : MonoBehaviour {
 		anim.Play("Capsulemove");
 	}
 	bool playingHP;
+	int hpticket;
 
 	public IEnumerator PlayHpRandom (Vector2 jamspeed) {
 		// Only one firing loop runs at a time; starting again while the flag is set returns at
-		// once.
+		// once, and a loop still waiting when a newer one starts ends on its ticket.
 		if (playingHP) yield break;
 		playingHP=true;
-		while (playingHP){	
+		int myticket = ++hpticket;
+		while (playingHP && myticket == hpticket){	
 			PlayCap();
 			yield return new WaitForSeconds(Random.Range(jamspeed.x,jamspeed.y));
 		}
