@@ -54,10 +54,10 @@ public class Guy2Player : MonoBehaviour
     public void PlayAvion(){
         if(!debugAnim){
             anim.Play("Avion");
-            anim["DodoPose"].speed = 1;
             // The clip on this AudioSource starts 0.5 s into the plane animation, and DodoPose is
             // queued to follow it.
             source.PlayDelayed(0.5f);
+            anim["DodoPose"].speed = 1;
             anim.PlayQueued("DodoPose");
         }
     }
