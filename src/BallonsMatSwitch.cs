@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using Boo.Lang;
 
 /// <summary>
 /// Drops balloons in a per-result colour and plays a win tune, then loops the balloon animation

@@ -1,7 +1,5 @@
 using System;
 using UnityEngine;
-using UnityScript.Lang;
-using Boo.Lang;
 
 /// <summary>
 /// Shows the red or blue balloon group; neither method hides the other group.

@@ -1,7 +1,5 @@
 using System;
 using UnityEngine;
-using UnityScript.Lang;
-using Boo.Lang;
 
 /// <summary>
 /// The clip is set to play once, so each Swing call replays it from the start.

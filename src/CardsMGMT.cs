@@ -2,8 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using UnityScript.Lang;
-using Boo.Lang;
 
 /// <summary>
 /// Drives a black fade quad by material alpha and a circular mask through the shader's _Fade value,

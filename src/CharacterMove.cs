@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using Boo.Lang;
 
 /// <summary>
 /// Moves cible along waypoints: straight segments joined by circular arcs, each arc's size taken

@@ -181,11 +181,7 @@ public class Guy3Player : MonoBehaviour
 				}
 			}
 		}
-		object[] expressionStatementPrintSingleArrayMemberTemp = new object[2] {
-			"played anim ",
-			(number % 5)
-		};
-		MonoBehaviour.print(Boo.Lang.Runtime.RuntimeServices.op_Addition(expressionStatementPrintSingleArrayMemberTemp[0], expressionStatementPrintSingleArrayMemberTemp[1]));
+		MonoBehaviour.print("played anim " + (number % 5));
 	}
 	
 	public virtual void Update ()

@@ -1,6 +1,5 @@
 using System;
 using System.Collections;
-using Boo.Lang.Runtime;
 using UnityEngine;
 
 /// <summary>
@@ -196,7 +195,7 @@ public class MeshPoserNew : MonoBehaviour
 			}
 			else
 			{
-				formatted = RuntimeServices.op_Addition(RuntimeServices.op_Addition(formatted, ","), value.ToString());
+				formatted = formatted + "," + value.ToString();
 				packed *= 100;
 				packed += value + 10;
 			}
@@ -224,7 +223,7 @@ public class MeshPoserNew : MonoBehaviour
 			}
 			else
 			{
-				formatted = RuntimeServices.op_Addition(RuntimeServices.op_Addition(formatted, ","), value.ToString());
+				formatted = formatted + "," + value.ToString();
 				packed *= 100;
 				packed += value + 10;
 			}

@@ -1,5 +1,4 @@
 using System;
-using Boo.Lang.Runtime;
 using UnityEngine;
 
 [Serializable]
@@ -65,7 +64,7 @@ public class MeshPoserold : MonoBehaviour
 		{
 			int value = 0;
 			int.TryParse(this.textSplit[i], out value);
-			formatted = RuntimeServices.op_Addition(RuntimeServices.op_Addition(formatted, "|"), value.ToString());
+			formatted = formatted + "|" + value.ToString();
 			i++;
 		}
 		this.poses[stringInd] = formatted;
@@ -85,11 +84,11 @@ public class MeshPoserold : MonoBehaviour
 			// negative values are dropped.
 			if (value > 9)
 			{
-				formatted = RuntimeServices.op_Addition(formatted, value.ToString());
+				formatted = formatted + value.ToString();
 			}
 			else if (value > 0)
 			{
-				formatted = RuntimeServices.op_Addition(RuntimeServices.op_Addition(formatted, "0"), value.ToString());
+				formatted = formatted + "0" + value.ToString();
 			}
 			i++;
 		}

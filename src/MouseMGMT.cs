@@ -1,5 +1,4 @@
 using System;
-using Boo.Lang.Runtime;
 using UnityEngine;
 
 [Serializable]
@@ -71,7 +70,7 @@ public class MouseMGMT : MonoBehaviour
 		if (Input.GetMouseButtonDown(0) && this.activeObj != null)
 		{
 			this.activeObj.SendMessage("Click", SendMessageOptions.DontRequireReceiver);
-			MonoBehaviour.print(RuntimeServices.op_Addition("Clicked on ", this.activeObj.name));
+			MonoBehaviour.print("Clicked on " + this.activeObj.name);
 		}
 	}
 }
