@@ -28,12 +28,12 @@ public class BallonsMatSwitch : MonoBehaviour
 
 	public virtual void Awake()
 	{
-		source = (AudioSource)GetComponent(typeof(AudioSource));
+		source = GetComponent<AudioSource>();
 	}
 
 	public virtual void Start()
 	{
-		anim = (Animation)GetComponent(typeof(Animation));
+		anim = GetComponent<Animation>();
 		anim["chute"].wrapMode = WrapMode.Once;
 		anim["chuteshort"].wrapMode = WrapMode.Once;
 		anim["balboucle"].wrapMode = WrapMode.Loop;
@@ -47,7 +47,7 @@ public class BallonsMatSwitch : MonoBehaviour
 	public virtual void applymaterial(int lemat)
 	{
 		int num = 0;
-		while (num < ((Array)renderers).Length)
+		while (num < renderers.Length)
 		{
 			// sharedMaterial changes the asset used by every renderer sharing it, not a per-object
 			// copy.

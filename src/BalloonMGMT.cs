@@ -17,12 +17,12 @@ public class BalloonMGMT : MonoBehaviour
 
 	public virtual void BBalloons()
 	{
-		((Component)ballonsbleus).gameObject.SetActive(true);
+		ballonsbleus.gameObject.SetActive(true);
 	}
 
 	public virtual void RBalloons()
 	{
-		((Component)ballonsrouges).gameObject.SetActive(true);
+		ballonsrouges.gameObject.SetActive(true);
 	}
 
 	public virtual void Update()

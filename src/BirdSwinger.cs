@@ -11,7 +11,7 @@ public class BirdSwinger : MonoBehaviour
 
 	public virtual void Start()
 	{
-		anim = (Animation)GetComponent(typeof(Animation));
+		anim = GetComponent<Animation>();
 		anim["BirdsmallRetard"].wrapMode = WrapMode.Once;
 	}
 

@@ -29,8 +29,8 @@ public class CardsMGMT : MonoBehaviour
 
 	public virtual void Awake()
 	{
-		rendMsk = (Renderer)((Component)circlMskObj).GetComponent(typeof(Renderer));
-		rendFade = (Renderer)((Component)blackFadeObj).GetComponent(typeof(Renderer));
+		rendMsk = circlMskObj.GetComponent<Renderer>();
+		rendFade = blackFadeObj.GetComponent<Renderer>();
 		// Starts with the mask fully closed.
 		rendMsk.material.SetFloat("_Fade", 0f);
 	}

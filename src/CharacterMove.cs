@@ -37,17 +37,17 @@ public class CharacterMove : MonoBehaviour
 	public virtual IEnumerator Start()
 	{
 		// The parent's local x is used as the start delay in seconds.
-		float lemagoodtime = ((Component)((Component)this).transform.parent).transform.localPosition.x;
-		yield return (object)new WaitForSeconds(lemagoodtime);
+		float lemagoodtime = transform.parent.transform.localPosition.x;
+		yield return new WaitForSeconds(lemagoodtime);
 		StartCoroutine(MoveAlongTrajectory());
 	}
 
 	public virtual IEnumerator MoveAlongTrajectory()
 	{
 		// Needs at least three waypoints; with fewer, nothing moves.
-		if (((Array)passpoints).Length > 2)
+		if (passpoints.Length > 2)
 		{
-			for (int i = 1; i < ((Array)passpoints).Length; i++)
+			for (int i = 1; i < passpoints.Length; i++)
 			{
 				Vector3 pointIn = passpoints[i - 1].position;
 				Vector3 point = passpoints[i].position;
@@ -70,11 +70,11 @@ public class CharacterMove : MonoBehaviour
 				{
 					float rate = timerseg / tempsPourSeg;
 					timerseg += Time.deltaTime;
-					((Component)cible).transform.position = pointIn + vecIn.normalized * -1f * filetIn + vecIn.normalized * -1f * segDistance * rate;
-					((Component)cible).transform.forward = -vecIn.normalized;
+					cible.transform.position = pointIn + vecIn.normalized * -1f * filetIn + vecIn.normalized * -1f * segDistance * rate;
+					cible.transform.forward = -vecIn.normalized;
 					yield return null;
 				}
-				if (i + 1 >= ((Array)passpoints).Length)
+				if (i + 1 >= passpoints.Length)
 				{
 					continue;
 				}
@@ -103,8 +103,8 @@ public class CharacterMove : MonoBehaviour
 					// from 0 to 1.
 					Vector3 vecRayDyn = Quaternion.AngleAxis((0f - localCircAngle) * rate, centerpivot) * vecRayon;
 					Vector3 vectanDyn = Quaternion.AngleAxis(-90f, centerpivot) * vecRayDyn;
-					((Component)cible).transform.position = point + vecCentre + vecRayDyn;
-					((Component)cible).transform.forward = vectanDyn.normalized;
+					cible.transform.position = point + vecCentre + vecRayDyn;
+					cible.transform.forward = vectanDyn.normalized;
 					yield return null;
 				}
 			}
@@ -114,9 +114,9 @@ public class CharacterMove : MonoBehaviour
 	public virtual void Update()
 	{
 		float distance = 0f;
-		if (((Array)passpoints).Length > 2)
+		if (passpoints.Length > 2)
 		{
-			for (int i = 1; i < ((Array)passpoints).Length; i++)
+			for (int i = 1; i < passpoints.Length; i++)
 			{
 				Vector3 pointIn = passpoints[i - 1].position;
 				Vector3 point = passpoints[i].position;
@@ -127,7 +127,7 @@ public class CharacterMove : MonoBehaviour
 				float segDistance = vecInDist - filetIn - filetOut;
 				Debug.DrawRay(pointIn + vecIn.normalized * -1f * filetIn, vecIn.normalized * -1f * segDistance, Color.cyan);
 				distance += segDistance;
-				if (i + 1 >= ((Array)passpoints).Length)
+				if (i + 1 >= passpoints.Length)
 				{
 					continue;
 				}
@@ -164,20 +164,20 @@ public class CharacterMove : MonoBehaviour
 		// Writes values for other code to read: local x gets minus the parent's z, y gets minus
 		// half the travel time, and scale x gets the full travel time (path length divided by
 		// vitesse).
-		float radidx = -((Component)this).transform.parent.localPosition.z;
-		Vector3 pos = ((Component)this).transform.localPosition;
+		float radidx = -transform.parent.localPosition.z;
+		Vector3 pos = transform.localPosition;
 		float num3 = (pos.x = radidx);
-		Vector3 vector = (((Component)this).transform.localPosition = pos);
+		Vector3 vector = (transform.localPosition = pos);
 		// This distance uses unclamped roundings, so it can differ from the path
 		// MoveAlongTrajectory actually takes.
 		radidx = (0f - distance) / vitesse * 0.5f;
-		Vector3 pos2 = ((Component)this).transform.localPosition;
+		Vector3 pos2 = transform.localPosition;
 		float num4 = (pos2.y = radidx);
-		Vector3 vector2 = (((Component)this).transform.localPosition = pos2);
+		Vector3 vector2 = (transform.localPosition = pos2);
 		radidx = distance / vitesse;
-		Vector3 lescale = ((Component)this).transform.localScale;
+		Vector3 lescale = transform.localScale;
 		float num5 = (lescale.x = radidx);
-		Vector3 vector3 = (((Component)this).transform.localScale = lescale);
+		Vector3 vector3 = (transform.localScale = lescale);
 	}
 
 	public virtual void Main()

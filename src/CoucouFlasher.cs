@@ -89,7 +89,7 @@ public class CoucouFlasher : MonoBehaviour
 
 	public virtual void Awake()
 	{
-		source = (AudioSource) GetComponent(typeof(AudioSource));
+		source = GetComponent<AudioSource>();
 	}
 
 	public virtual void Start()

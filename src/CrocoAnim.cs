@@ -26,7 +26,7 @@ public class CrocoAnim : MonoBehaviour
 
 	public virtual void Awake () {
 
-        myanimator = (Animator)GetComponent(typeof(Animator));
+        myanimator = GetComponent<Animator>();
 	
 	}
 

@@ -114,13 +114,13 @@ public class CrocoCrawler:MonoBehaviour{
 	
 	public virtual void Awake() {
 		source = GetComponent<AudioSource>();
-		myanimator = (Animator)slideObj.GetComponent(typeof(Animator));
+		myanimator = slideObj.GetComponent<Animator>();
 	}
 	
 	// Use this for initialization
 	public virtual void Start (){
 		finallookvec = headbone.forward;
-		crocoanimscript = (CrocoAnim)slideObj.GetComponent(typeof(CrocoAnim));
+		crocoanimscript = slideObj.GetComponent<CrocoAnim>();
 		eatvec = foodpos-waitpos;
 		eatpos = foodpos - eatvec.normalized * mouthTorsoD;
 		tgtpos = restpos;

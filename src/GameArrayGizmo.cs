@@ -73,7 +73,7 @@ public class GameArrayGizmo : MonoBehaviour
 	// Use this for initialization
 	public void Start()
 	{
-		tilescript = (TileColor)tileObj.GetComponent(typeof(TileColor));
+		tilescript = tileObj.GetComponent<TileColor>();
 		values = new Color32[lignes * colonnes];
 		// Seven entries hold one vector per tested cell of a row, one vector for each direction.
 		lineresultsR = new Vector4[7];
@@ -343,7 +343,7 @@ public class GameArrayGizmo : MonoBehaviour
 					// that cell's index. They therefore record the run's last cell, and the shine
 					// uses step -1 to walk back over it. The loop goes one cell past the 7 tested
 					// so that a run touching the end is still closed.
-					firstincombo = (float)indexatester - 1;
+					firstincombo = indexatester - 1;
 					firstincombo *= 0.01F;
 					firstincombo += 0.001F;
 					lineresultsR[i - 1].w = combo + firstincombo;
@@ -366,7 +366,7 @@ public class GameArrayGizmo : MonoBehaviour
 			{
 				if (i > 0)
 				{
-					firstincombo = (float)indexatester - 1 ;
+					firstincombo = indexatester - 1 ;
 					firstincombo *= 0.01F;
 					firstincombo += 0.001F;
 					lineresultsB[i - 1].w = combo + firstincombo;
@@ -391,31 +391,31 @@ public class GameArrayGizmo : MonoBehaviour
 				// This reverses the packing done in CheckNext: 4.171 - 0.001 - 4 = 0.17, times 100
 				// = 17, and +0.5 before flooring absorbs float error. That gives the start cell,
 				// and the shine walks from it by the same step.
-				firstinline = monvecR.x - 0.001F - (float)longueur;
+				firstinline = monvecR.x - 0.001F - longueur;
 				firstinline *= 100;
 				StartCoroutine(QueueShine(Mathf.FloorToInt(firstinline + 0.5F), longueur, 9, true));
-			} else if (monvecR.x > ((float) bestredlvl + 0.9F)) {bestredlvl = Mathf.FloorToInt(monvecR.x); }
+			} else if (monvecR.x > (bestredlvl + 0.9F)) {bestredlvl = Mathf.FloorToInt(monvecR.x); }
 			if (monvecR.y > 3.9F)
 			{
 				longueur = Mathf.FloorToInt(monvecR.y);
-				firstinline = monvecR.y - 0.001F - (float)longueur;
+				firstinline = monvecR.y - 0.001F - longueur;
 				firstinline *= 100;
 				StartCoroutine(QueueShine(Mathf.FloorToInt(firstinline + 0.5F), longueur, 10, true));
-			} else if (monvecR.y > ((float) bestredlvl + 0.9F)) {bestredlvl = Mathf.FloorToInt(monvecR.y); }
+			} else if (monvecR.y > (bestredlvl + 0.9F)) {bestredlvl = Mathf.FloorToInt(monvecR.y); }
 			if (monvecR.z > 3.9F)
 			{
 				longueur = Mathf.FloorToInt(monvecR.z);
-				firstinline = monvecR.z - 0.001F - (float)longueur;
+				firstinline = monvecR.z - 0.001F - longueur;
 				firstinline *= 100;
 				StartCoroutine(QueueShine(Mathf.FloorToInt(firstinline + 0.5F), longueur, 8, true));
-			} else if (monvecR.z > ((float) bestredlvl + 0.9F)) {bestredlvl = Mathf.FloorToInt(monvecR.z); }
+			} else if (monvecR.z > (bestredlvl + 0.9F)) {bestredlvl = Mathf.FloorToInt(monvecR.z); }
 			if (monvecR.w > 3.9F)
 			{
 				longueur = Mathf.FloorToInt(monvecR.w);
-				firstinline = monvecR.w - 0.001F - (float)longueur;
+				firstinline = monvecR.w - 0.001F - longueur;
 				firstinline *= 100;
 				StartCoroutine(QueueShine(Mathf.FloorToInt(firstinline + 0.5F), longueur, -1, true));
-			} else if (monvecR.w > ((float) bestredlvl + 0.9F)) {bestredlvl = Mathf.FloorToInt(monvecR.w); }
+			} else if (monvecR.w > (bestredlvl + 0.9F)) {bestredlvl = Mathf.FloorToInt(monvecR.w); }
 			// omnitouch adds the whole run lengths over the row. A sum above 10 that differs from
 			// the last one praised for that side triggers a compliment.
 			redomnitouch += Mathf.FloorToInt(monvecR.x) +  Mathf.FloorToInt(monvecR.y) ;;
@@ -425,31 +425,31 @@ public class GameArrayGizmo : MonoBehaviour
 			if (monvecB.x > 3.9F)
 			{
 				longueur = Mathf.FloorToInt(monvecB.x);
-				firstinline = monvecB.x - 0.001F - (float)longueur;
+				firstinline = monvecB.x - 0.001F - longueur;
 				firstinline *= 100;
 				StartCoroutine(QueueShine(Mathf.FloorToInt(firstinline + 0.5F), longueur, 9, false));
-			} else if (monvecB.x > ((float) bestbluelvl + 0.9F)) {bestbluelvl = Mathf.FloorToInt(monvecB.x); }
+			} else if (monvecB.x > (bestbluelvl + 0.9F)) {bestbluelvl = Mathf.FloorToInt(monvecB.x); }
 			if (monvecB.y > 3.9F)
 			{
 				longueur = Mathf.FloorToInt(monvecB.y);
-				firstinline = monvecB.y - 0.001F - (float)longueur;
+				firstinline = monvecB.y - 0.001F - longueur;
 				firstinline *= 100;
 				StartCoroutine(QueueShine(Mathf.FloorToInt(firstinline + 0.5F), longueur, 10, false));
-			} else if (monvecB.y > ((float) bestbluelvl + 0.9F)) {bestbluelvl = Mathf.FloorToInt(monvecB.y); }
+			} else if (monvecB.y > (bestbluelvl + 0.9F)) {bestbluelvl = Mathf.FloorToInt(monvecB.y); }
 			if (monvecB.z > 3.9F)
 			{
 				longueur = Mathf.FloorToInt(monvecB.z);
-				firstinline = monvecB.z - 0.001F - (float)longueur;
+				firstinline = monvecB.z - 0.001F - longueur;
 				firstinline *= 100;
 				StartCoroutine(QueueShine(Mathf.FloorToInt(firstinline + 0.5F), longueur, 8, false));
-			} else if (monvecB.z > ((float) bestbluelvl + 0.9F)) {bestbluelvl = Mathf.FloorToInt(monvecB.z); }
+			} else if (monvecB.z > (bestbluelvl + 0.9F)) {bestbluelvl = Mathf.FloorToInt(monvecB.z); }
 			if (monvecB.w > 3.9F)
 			{
 				longueur = Mathf.FloorToInt(monvecB.w);
-				firstinline = monvecB.w - 0.001F - (float)longueur;
+				firstinline = monvecB.w - 0.001F - longueur;
 				firstinline *= 100;
 				StartCoroutine(QueueShine(Mathf.FloorToInt(firstinline + 0.5F), longueur, -1, false));
-			} else if (monvecB.w > ((float) bestbluelvl + 0.9F)) {bestbluelvl = Mathf.FloorToInt(monvecB.w); }
+			} else if (monvecB.w > (bestbluelvl + 0.9F)) {bestbluelvl = Mathf.FloorToInt(monvecB.w); }
 			blueomnitouch += Mathf.FloorToInt(monvecB.x) +  Mathf.FloorToInt(monvecB.y) ;;
 			blueomnitouch += Mathf.FloorToInt(monvecB.z) + Mathf.FloorToInt(monvecB.w);
 
@@ -543,7 +543,7 @@ public class GameArrayGizmo : MonoBehaviour
 		// The result packs two values into one float: run length in the integer part, and the
 		// lowest matched index times 0.01 plus 0.001 in the fraction. A run of 4 whose lowest cell
 		// is 17 gives 4.171. The index must stay under 100 or it spills into the length.
-		monplusgrandrepet += ((float)newimax) * 0.01F + 0.001F;
+		monplusgrandrepet += newimax * 0.01F + 0.001F;
 
 		return monplusgrandrepet;
 	}

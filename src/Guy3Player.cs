@@ -23,12 +23,12 @@ public class Guy3Player : MonoBehaviour
 	/// </summary>
 	public virtual void Awake ()
 	{
-		this.source = (AudioSource) this.GetComponent(typeof(AudioSource));
+		this.source = this.GetComponent<AudioSource>();
 	}
 	
 	public virtual void Start ()
 	{
-		this.anim = (Animation) this.GetComponent(typeof(Animation));
+		this.anim = this.GetComponent<Animation>();
 		// The sign clips hold their last frame, so a shown sign stays up until it is played in
 		// reverse.
 		this.anim["drink"].wrapMode = UnityEngine.WrapMode.Once;
@@ -44,7 +44,7 @@ public class Guy3Player : MonoBehaviour
 	{
 		this.isshowing = true;
 		this.anim.Stop();
-		this.anim["showsign"].normalizedTime = ((float) 0);
+		this.anim["showsign"].normalizedTime = 0f;
 		this.anim["showsign"].speed = 1f;
 		this.anim.Play("showsign");
 		yield return new UnityEngine.WaitForSeconds(0.3f);
@@ -70,7 +70,7 @@ public class Guy3Player : MonoBehaviour
 	public virtual IEnumerator ShowSignSmll ()
 	{
 		this.isshowing = true;
-		this.anim["showsignsmll"].normalizedTime = ((float) 0);
+		this.anim["showsignsmll"].normalizedTime = 0f;
 		this.anim["showsignsmll"].speed = 1f;
 		this.anim.Play("showsignsmll");
 		yield return new UnityEngine.WaitForSeconds(0.6f);
@@ -144,7 +144,7 @@ public class Guy3Player : MonoBehaviour
 	/// </summary>
 	public virtual void switchanim (int number)
 	{
-		int animIndex = Mathf.FloorToInt(((float) (number % 5)));
+		int animIndex = Mathf.FloorToInt(number % 5);
 		if (animIndex == 4)
 		{
 			this.anim.Play("drink");

@@ -45,9 +45,9 @@ public class GuysMGMT : MonoBehaviour
 	
 	public virtual void Start ()
 	{
-		this.guy1script = (Guy1Player) this.guy1.GetComponent(typeof(Guy1Player));
-		this.guy2script = (Guy2Player) this.guy2.GetComponent(typeof(Guy2Player));
-		this.guy3script = (Guy3Player) this.guy3.GetComponent(typeof(Guy3Player));
+		this.guy1script = this.guy1.GetComponent<Guy1Player>();
+		this.guy2script = this.guy2.GetComponent<Guy2Player>();
+		this.guy3script = this.guy3.GetComponent<Guy3Player>();
 		this.redTurn = true;
 		// Close poses take the indexes after the miss range. With the defaults, misses use 0..15
 		// and closes use 16..23.
@@ -117,7 +117,7 @@ public class GuysMGMT : MonoBehaviour
 			// is checked again every 0.1 s.
 			if (!this.muted3 && !this.showing)
 			{
-				float delay = this.drinkfreq + UnityEngine.Random.Range(((float) 0), this.drinkvar);
+				float delay = this.drinkfreq + UnityEngine.Random.Range(0f, this.drinkvar);
 				yield return new UnityEngine.WaitForSeconds(delay);
 				this.StartCoroutine_Auto(this.guy3script.Drink());
 				continue;
@@ -154,7 +154,7 @@ public class GuysMGMT : MonoBehaviour
 		{
 			if (!this.muted2)
 			{
-				float delay = this.grattefreq + UnityEngine.Random.Range(((float) 0), this.grattevar);
+				float delay = this.grattefreq + UnityEngine.Random.Range(0f, this.grattevar);
 				yield return new UnityEngine.WaitForSeconds(delay);
 				// Scratching is skipped while the plane gag is running, but the timer still
 				// restarts.

@@ -81,9 +81,9 @@ public class LpadMGMT : MonoBehaviour {
 	
 	public void LoadStone (bool red) {
 		if(red)
-			playStone = (Transform)Instantiate(pierreRouge);
+			playStone = Instantiate(pierreRouge);
 		else
-			playStone = (Transform)Instantiate(pierreBleue);
+			playStone = Instantiate(pierreBleue);
 
 		// Stone x is the lane centre: lane 5 with blocksize 0.35 gives 5*0.35-0.175 = 1.575.
 		if(imactive)

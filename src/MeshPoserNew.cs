@@ -121,7 +121,7 @@ public class MeshPoserNew : MonoBehaviour
 
 	public virtual void Start()
 	{
-		this.mesh = (this.transform.GetComponent(typeof(MeshFilter)) as MeshFilter).mesh;
+		this.mesh = this.transform.GetComponent<MeshFilter>().mesh;
 		this.oriVertices = this.mesh.vertices;
 		// All-zero positions used to hide vertices. A new array is already zero, so initZero only
 		// matters if this array gets changed.

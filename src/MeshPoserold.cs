@@ -39,7 +39,7 @@ public class MeshPoserold : MonoBehaviour
 
 	public virtual void Start()
 	{
-		this.mesh = (this.transform.GetComponent(typeof(MeshFilter)) as MeshFilter).mesh;
+		this.mesh = this.transform.GetComponent<MeshFilter>().mesh;
 		this.oriVertices = this.mesh.vertices;
 		this.zeroVertices = new Vector3[this.mesh.vertices.Length];
 	}

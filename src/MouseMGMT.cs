@@ -26,9 +26,9 @@ public class MouseMGMT : MonoBehaviour
 
 	public virtual void Start()
 	{
-		this.monlabel = (this.gameObject.GetComponent(typeof(LabelSympa)) as LabelSympa);
+		this.monlabel = this.gameObject.GetComponent<LabelSympa>();
 		this.activeObj = null;
-		this.sonoscript = (this.sono.GetComponent(typeof(sonoBlaster)) as sonoBlaster);
+		this.sonoscript = this.sono.GetComponent<sonoBlaster>();
 	}
 
 	/// <summary>

@@ -52,12 +52,12 @@ public class Pierre2 : MonoBehaviour
 
     public virtual void  Start ()
     {
-        gridscript = (GameArrayGizmo) grid.GetComponent(typeof(GameArrayGizmo));
+        gridscript = grid.GetComponent<GameArrayGizmo>();
         gridColumns = gridscript.colonnes;
         gridLines = gridscript.lignes;
         blocksize = gridscript.blockSize;
         croco = gridscript.crocoObj;
-        crocoscript = (CrocoCrawler) croco.GetComponent(typeof(CrocoCrawler));
+        crocoscript = croco.GetComponent<CrocoCrawler>();
         // Bounds lie just under the grid edge so that floor division never gives an index one cell
         // too far.
         maxX = gridLines * blocksize - 0.001f;
@@ -77,7 +77,7 @@ public class Pierre2 : MonoBehaviour
             // The distance is reduced by the radius plus 0.01 so the stone stops just in contact,
             // not overlapping.
             DistToCrash = hit.distance - (radius + 0.01f);
-            Obscript = (Pierre2) crashStone.GetComponent(typeof(Pierre2));
+            Obscript = crashStone.GetComponent<Pierre2>();
         }
         else
         {
@@ -318,7 +318,7 @@ public class Pierre2 : MonoBehaviour
         {
             // A stone behind layupmin is out of play: its collider is switched off so later rays
             // pass through it.
-            SphereCollider moncolleder = (SphereCollider) GetComponent(typeof(SphereCollider));
+            SphereCollider moncolleder = GetComponent<SphereCollider>();
             moncolleder.enabled = false;
             if (!endturn && (!cBlocked))
             {

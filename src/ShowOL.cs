@@ -154,10 +154,10 @@ public partial class ShowOL : MonoBehaviour {
 		resulting = true;
 		if (actionType == 4) {
 			source.PlayOneShot (quitsound, 1.0f);
-			(gameMNGR).SendMessage ("GoToMenu", SendMessageOptions.DontRequireReceiver);
+			gameMNGR.SendMessage ("GoToMenu", SendMessageOptions.DontRequireReceiver);
 		} else if (actionType == 3) {
 			
-			(gameMNGR).SendMessage ("ResetGame");
+			gameMNGR.SendMessage ("ResetGame");
 		} else if (actionType == 2) {
 			print ("No action for HowTo");
 			

@@ -14,7 +14,7 @@ public partial class TileColor : MonoBehaviour {
 	public virtual void Start () {
 		// .mesh gives this object its own mesh instance, so colours do not leak to others using
 		// the asset.
-		mesh = ((MeshFilter)GetComponent(typeof(MeshFilter))).mesh;
+		mesh = GetComponent<MeshFilter>().mesh;
 		meshcolors = new Color[mesh.vertexCount];
 		// Start whites out every vertex; meshcolors must match vertexCount.
 		VColorFill(Color.white);

@@ -71,7 +71,6 @@ namespace UnityEngine
 		}
 
 		public T GetComponent<T>() => components.Where(c => !c.destroyed).OfType<T>().FirstOrDefault();
-		public Component GetComponent(Type type) => components.FirstOrDefault(c => !c.destroyed && type.IsInstanceOfType(c));
 		public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
 
 		public Component AddComponent(Type type)
@@ -98,7 +97,6 @@ namespace UnityEngine
 		public override string name { get => gameObject.name; set => gameObject.name = value; }
 		public string tag { get => gameObject.tag; set => gameObject.tag = value; }
 		public T GetComponent<T>() => gameObject.GetComponent<T>();
-		public Component GetComponent(Type type) => gameObject.GetComponent(type);
 
 		public void SendMessage(string method) => Engine.Send(gameObject, method, null, false, SendMessageOptions.RequireReceiver, false);
 		public void SendMessage(string method, object value) => Engine.Send(gameObject, method, value, true, SendMessageOptions.RequireReceiver, false);
