@@ -49,20 +49,15 @@ public class CardsMGMT : MonoBehaviour
 		// A temps of zero or less skips the loop and jumps straight to the end value.
 		while (i < temps)
 		{
-			float num = i / temps;
 			Color color = rendFade.material.color;
-			float num2 = (color.a = num);
-			Color color2 = color;
-			rendFade.material.color = color2;
+			color.a = i / temps;
+			rendFade.material.color = color;
 			yield return null;
-			float deltaTime = Time.deltaTime;
-			i += deltaTime;
+			i += Time.deltaTime;
 		}
-		float num3 = 1f;
-		Color color3 = rendFade.material.color;
-		float a = (color3.a = num3);
-		Color color4 = color3;
-		rendFade.material.color = color4;
+		Color endcolor = rendFade.material.color;
+		endcolor.a = 1f;
+		rendFade.material.color = endcolor;
 	}
 
 	public virtual IEnumerator Fade2Transp(float temps)
@@ -70,38 +65,29 @@ public class CardsMGMT : MonoBehaviour
 		float i = 0f;
 		while (i < temps)
 		{
-			float num = 1f - i / temps;
 			Color color = rendFade.material.color;
-			float num2 = (color.a = num);
-			Color color2 = color;
-			rendFade.material.color = color2;
+			color.a = 1f - i / temps;
+			rendFade.material.color = color;
 			yield return null;
-			float deltaTime = Time.deltaTime;
-			i += deltaTime;
+			i += Time.deltaTime;
 		}
-		float num3 = 0f;
-		Color color3 = rendFade.material.color;
-		float a = (color3.a = num3);
-		Color color4 = color3;
-		rendFade.material.color = color4;
+		Color endcolor = rendFade.material.color;
+		endcolor.a = 0f;
+		rendFade.material.color = endcolor;
 	}
 
 	public virtual void CardTransp()
 	{
-		float num = 0f;
 		Color color = rendFade.material.color;
-		float a = (color.a = num);
-		Color color2 = color;
-		rendFade.material.color = color2;
+		color.a = 0f;
+		rendFade.material.color = color;
 	}
 
 	public virtual void CardBlack()
 	{
-		float num = 1f;
 		Color color = rendFade.material.color;
-		float a = (color.a = num);
-		Color color2 = color;
-		rendFade.material.color = color2;
+		color.a = 1f;
+		rendFade.material.color = color;
 	}
 
 	public virtual void MskBlack()
@@ -126,8 +112,7 @@ public class CardsMGMT : MonoBehaviour
 			float progress = i / temps;
 			rendMsk.material.SetFloat("_Fade", (1f - progress) * crclC);
 			yield return null;
-			float deltaTime = Time.deltaTime;
-			i += deltaTime;
+			i += Time.deltaTime;
 		}
 		rendMsk.material.SetFloat("_Fade", 0f);
 	}
@@ -141,8 +126,7 @@ public class CardsMGMT : MonoBehaviour
 			float progress = i / temps;
 			rendMsk.material.SetFloat("_Fade", progress * crclC);
 			yield return null;
-			float deltaTime = Time.deltaTime;
-			i += deltaTime;
+			i += Time.deltaTime;
 		}
 		rendMsk.material.SetFloat("_Fade", crclC);
 	}

@@ -166,18 +166,18 @@ public class CharacterMove : MonoBehaviour
 		// vitesse).
 		float radidx = -transform.parent.localPosition.z;
 		Vector3 pos = transform.localPosition;
-		float num3 = (pos.x = radidx);
-		Vector3 vector = (transform.localPosition = pos);
+		pos.x = radidx;
+		transform.localPosition = pos;
 		// This distance uses unclamped roundings, so it can differ from the path
 		// MoveAlongTrajectory actually takes.
 		radidx = (0f - distance) / vitesse * 0.5f;
 		Vector3 pos2 = transform.localPosition;
-		float num4 = (pos2.y = radidx);
-		Vector3 vector2 = (transform.localPosition = pos2);
+		pos2.y = radidx;
+		transform.localPosition = pos2;
 		radidx = distance / vitesse;
 		Vector3 lescale = transform.localScale;
-		float num5 = (lescale.x = radidx);
-		Vector3 vector3 = (transform.localScale = lescale);
+		lescale.x = radidx;
+		transform.localScale = lescale;
 	}
 
 	public virtual void Main()

@@ -117,8 +117,7 @@ public class GameMGMT : MonoBehaviour {
 
 	
 	public void DestroyStones(){
-		GameObject[] stones =null;
-		  stones = GameObject.FindGameObjectsWithTag("Stone");
+		GameObject[] stones = GameObject.FindGameObjectsWithTag("Stone");
 		foreach(GameObject Stone in stones) Destroy(Stone);
 	}
 

@@ -179,15 +179,13 @@ public class GuysMGMT : MonoBehaviour
 				// about 60 % of rolls eat.
 				float eatorhonk = UnityEngine.Random.value;
 				yield return new UnityEngine.WaitForSeconds(delay);
+				if (eatorhonk > this.eathonkratio)
 				{
-					if (!(eatorhonk <= this.eathonkratio))
-					{
-						this.StartCoroutine_Auto(this.guy1script.PlayHonk());
-					}
-					else
-					{
-						this.StartCoroutine_Auto(this.guy1script.PlayEat());
-					}
+					this.StartCoroutine_Auto(this.guy1script.PlayHonk());
+				}
+				else
+				{
+					this.StartCoroutine_Auto(this.guy1script.PlayEat());
 				}
 				continue;
 			}
@@ -316,32 +314,31 @@ public class GuysMGMT : MonoBehaviour
 		{
 			// Values 1 to 4 pick fixed poses 9 to 12. Any other value shows the next pose in the
 			// nice cycle, which wraps after cycleNiceMaxIndx (0..8 by default).
-			int signIndex = signtype;
-			if (signIndex == 4)
+			if (signtype == 4)
 			{
 				this.panneauGuy1.SendMessage("ShowPose", 12);
 			}
 			else
 			{
-				if (signIndex == 3)
+				if (signtype == 3)
 				{
 					this.panneauGuy1.SendMessage("ShowPose", 11);
 				}
 				else
 				{
-					if (signIndex == 2)
+					if (signtype == 2)
 					{
 						this.panneauGuy1.SendMessage("ShowPose", 10);
 					}
 					else
 					{
-						if (signIndex == 1)
+						if (signtype == 1)
 						{
 							this.panneauGuy1.SendMessage("ShowPose", 9);
 						}
 						else
 						{
-							if (signIndex == 0)
+							if (signtype == 0)
 							{
 								this.panneauGuy1.SendMessage("ShowPose", this.countNices);
 								if (this.countNices + 1 > this.cycleNiceMaxIndx)
