@@ -83,11 +83,11 @@ public class CharacterMove : MonoBehaviour
 				Vector3 vecCentre = vecIn.normalized + vecOut.normalized;
 				// Distance from the corner to the arc centre along the bisector; pointAngle is the
 				// angle between the incoming and outgoing directions at the corner.
-				float vecAmp = filetOut / Mathf.Cos(pointAngle * 0.5f * ((float)Math.PI / 180f));
+				float vecAmp = filetOut / Mathf.Cos(pointAngle * 0.5f * Mathf.Deg2Rad);
 				vecCentre = vecCentre.normalized * vecAmp;
 				Vector3 vecRayon = vecIn.normalized * filetOut - vecCentre;
 				Vector3 centerpivot = Vector3.Cross(-vecCentre, vecRayon);
-				float circleCirc = (float)Math.PI * vecRayon.magnitude * 2f;
+				float circleCirc = Mathf.PI * vecRayon.magnitude * 2f;
 				// Arc sweep is 180 minus the corner angle; a 90 degree corner gives a 90 degree
 				// arc.
 				float localCircAngle = (90f - pointAngle * 0.5f) * 2f;
@@ -101,7 +101,7 @@ public class CharacterMove : MonoBehaviour
 					timerseg += Time.deltaTime;
 					// Turns the radius about the axis normal to the plane of the turn as rate goes
 					// from 0 to 1.
-					Vector3 vecRayDyn = Quaternion.AngleAxis((0f - localCircAngle) * rate, centerpivot) * vecRayon;
+					Vector3 vecRayDyn = Quaternion.AngleAxis(-localCircAngle * rate, centerpivot) * vecRayon;
 					Vector3 vectanDyn = Quaternion.AngleAxis(-90f, centerpivot) * vecRayDyn;
 					cible.transform.position = point + vecCentre + vecRayDyn;
 					cible.transform.forward = vectanDyn.normalized;
@@ -141,11 +141,11 @@ public class CharacterMove : MonoBehaviour
 					continue;
 				}
 				Vector3 vecCentre = vecIn.normalized + vecOut.normalized;
-				float vecAmp = filetOut / Mathf.Cos(pointAngle * 0.5f * ((float)Math.PI / 180f));
+				float vecAmp = filetOut / Mathf.Cos(pointAngle * 0.5f * Mathf.Deg2Rad);
 				vecCentre = vecCentre.normalized * vecAmp;
 				Vector3 vecRayon = vecIn.normalized * filetOut - vecCentre;
 				Vector3 centerpivot = Vector3.Cross(-vecCentre, vecRayon);
-				float circleCirc = (float)Math.PI * vecRayon.magnitude * 2f;
+				float circleCirc = Mathf.PI * vecRayon.magnitude * 2f;
 				float localCircAngle = (90f - pointAngle * 0.5f) * 2f;
 				float localCirc = circleCirc * localCircAngle / 360f;
 				Debug.DrawRay(point, vecCentre, Color.red);
@@ -153,7 +153,7 @@ public class CharacterMove : MonoBehaviour
 				int j = 0;
 				while (j < previewDef)
 				{
-					Vector3 vecRayDyn = Quaternion.AngleAxis((0f - localCircAngle) / previewDef * j, centerpivot) * vecRayon;
+					Vector3 vecRayDyn = Quaternion.AngleAxis(-localCircAngle / previewDef * j, centerpivot) * vecRayon;
 					Vector3 vectanDyn = Quaternion.AngleAxis(-90f, centerpivot) * vecRayDyn;
 					Debug.DrawRay(point + vecCentre + vecRayDyn, vectanDyn.normalized * localCirc / previewDef, Color.blue);
 					j++;
@@ -170,7 +170,7 @@ public class CharacterMove : MonoBehaviour
 		transform.localPosition = pos;
 		// This distance uses unclamped roundings, so it can differ from the path
 		// MoveAlongTrajectory actually takes.
-		radidx = (0f - distance) / vitesse * 0.5f;
+		radidx = -distance / vitesse * 0.5f;
 		Vector3 pos2 = transform.localPosition;
 		pos2.y = radidx;
 		transform.localPosition = pos2;

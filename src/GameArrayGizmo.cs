@@ -418,7 +418,7 @@ public class GameArrayGizmo : MonoBehaviour
 			} else if (monvecR.w > (bestredlvl + 0.9F)) {bestredlvl = Mathf.FloorToInt(monvecR.w); }
 			// omnitouch adds the whole run lengths over the row. A sum above 10 that differs from
 			// the last one praised for that side triggers a compliment.
-			redomnitouch += Mathf.FloorToInt(monvecR.x) +  Mathf.FloorToInt(monvecR.y) ;;
+			redomnitouch += Mathf.FloorToInt(monvecR.x) +  Mathf.FloorToInt(monvecR.y) ;
 			redomnitouch += Mathf.FloorToInt(monvecR.z) + Mathf.FloorToInt(monvecR.w);
 
 			Vector4 monvecB = lineresultsB[i];
@@ -450,7 +450,7 @@ public class GameArrayGizmo : MonoBehaviour
 				firstinline *= 100;
 				StartCoroutine(QueueShine(Mathf.FloorToInt(firstinline + 0.5F), longueur, -1, false));
 			} else if (monvecB.w > (bestbluelvl + 0.9F)) {bestbluelvl = Mathf.FloorToInt(monvecB.w); }
-			blueomnitouch += Mathf.FloorToInt(monvecB.x) +  Mathf.FloorToInt(monvecB.y) ;;
+			blueomnitouch += Mathf.FloorToInt(monvecB.x) +  Mathf.FloorToInt(monvecB.y) ;
 			blueomnitouch += Mathf.FloorToInt(monvecB.z) + Mathf.FloorToInt(monvecB.w);
 
 		}
@@ -666,7 +666,7 @@ public class GameArrayGizmo : MonoBehaviour
 				{
 					StartCoroutine(tilescript.VColorPing(monindex, colorBlue, colorYellow));
 				}
-			Instantiate(shineObj, mapos, Quaternion.Euler(0, 0, 0));
+			Instantiate(shineObj, mapos, Quaternion.identity);
 			yield return new WaitForSeconds(0.1F);
 		}
 	}

@@ -31,9 +31,9 @@ public class Guy3Player : MonoBehaviour
 		this.anim = this.GetComponent<Animation>();
 		// The sign clips hold their last frame, so a shown sign stays up until it is played in
 		// reverse.
-		this.anim["drink"].wrapMode = UnityEngine.WrapMode.Once;
-		this.anim["showsign"].wrapMode = UnityEngine.WrapMode.ClampForever;
-		this.anim["showsignsmll"].wrapMode = UnityEngine.WrapMode.ClampForever;
+		this.anim["drink"].wrapMode = WrapMode.Once;
+		this.anim["showsign"].wrapMode = WrapMode.ClampForever;
+		this.anim["showsignsmll"].wrapMode = WrapMode.ClampForever;
 	}
 	
 	/// <summary>
@@ -47,7 +47,7 @@ public class Guy3Player : MonoBehaviour
 		this.anim["showsign"].normalizedTime = 0f;
 		this.anim["showsign"].speed = 1f;
 		this.anim.Play("showsign");
-		yield return new UnityEngine.WaitForSeconds(0.3f);
+		yield return new WaitForSeconds(0.3f);
 		this.source.PlayOneShot(this.lrgsignsound, 1f);
 	}
 	
@@ -60,7 +60,7 @@ public class Guy3Player : MonoBehaviour
 		this.anim["showsign"].normalizedTime = 0.95f;
 		this.anim["showsign"].speed = -1f;
 		this.anim.Play("showsign");
-		yield return new UnityEngine.WaitForSeconds(1f);
+		yield return new WaitForSeconds(1f);
 		this.isshowing = false;
 	}
 	
@@ -73,7 +73,7 @@ public class Guy3Player : MonoBehaviour
 		this.anim["showsignsmll"].normalizedTime = 0f;
 		this.anim["showsignsmll"].speed = 1f;
 		this.anim.Play("showsignsmll");
-		yield return new UnityEngine.WaitForSeconds(0.6f);
+		yield return new WaitForSeconds(0.6f);
 		this.source.PlayOneShot(this.smllsignsound, 1f);
 	}
 	
@@ -92,7 +92,7 @@ public class Guy3Player : MonoBehaviour
 		if (!this.isshowing && !this.debugAnim)
 		{
 			this.anim.Play("drink");
-			yield return new UnityEngine.WaitForSeconds(1.1f);
+			yield return new WaitForSeconds(1.1f);
 			this.source.PlayOneShot(this.cansound, 1f);
 		}
 	}
@@ -134,7 +134,7 @@ public class Guy3Player : MonoBehaviour
 			this.switchanim(this.switchtick);
 			this.switchtick++;
 		}
-		yield return new UnityEngine.WaitForSeconds(0.5f);
+		yield return new WaitForSeconds(0.5f);
 		this.resulting = false;
 	}
 	
@@ -165,7 +165,7 @@ public class Guy3Player : MonoBehaviour
 				{
 					if (animIndex == 1)
 					{
-						this.StartCoroutine_Auto(this.HideSign());
+						this.StartCoroutine(this.HideSign());
 					}
 					else
 					{
@@ -181,7 +181,7 @@ public class Guy3Player : MonoBehaviour
 				}
 			}
 		}
-		MonoBehaviour.print("played anim " + (number % 5));
+		print("played anim " + (number % 5));
 	}
 	
 	public virtual void Update ()

@@ -57,11 +57,11 @@ public class GuysMGMT : MonoBehaviour
 	public virtual void StartIdleRoutines ()
 	{
 		this.cycleidle = true;
-		this.StartCoroutine_Auto(this.RoutineDrink());
-		this.StartCoroutine_Auto(this.RoutineGratte());
-		this.StartCoroutine_Auto(this.RoutineEat());
+		this.StartCoroutine(this.RoutineDrink());
+		this.StartCoroutine(this.RoutineGratte());
+		this.StartCoroutine(this.RoutineEat());
 		// The plane gag runs after a first random wait; with the defaults that is 60 to 120 s.
-		this.StartCoroutine_Auto(this.startAvRoutine());
+		this.StartCoroutine(this.startAvRoutine());
 	}
 	
 	public virtual void StopIdleRoutines ()
@@ -77,10 +77,10 @@ public class GuysMGMT : MonoBehaviour
 		this.StopAllCoroutines();
 		this.ResetMe();
 		if (!this.cycleidle) return;
-		this.StartCoroutine_Auto(this.RoutineDrink());
-		this.StartCoroutine_Auto(this.RoutineGratte());
-		this.StartCoroutine_Auto(this.RoutineEat());
-		this.StartCoroutine_Auto(this.startAvRoutine());
+		this.StartCoroutine(this.RoutineDrink());
+		this.StartCoroutine(this.RoutineGratte());
+		this.StartCoroutine(this.RoutineEat());
+		this.StartCoroutine(this.startAvRoutine());
 	}
 	
 	public virtual void ResetMe ()
@@ -105,8 +105,8 @@ public class GuysMGMT : MonoBehaviour
 	public virtual IEnumerator startAvRoutine ()
 	{
 		float delay1 = this.avionfreq + UnityEngine.Random.Range(- this.avionvar, this.avionvar);
-		yield return new UnityEngine.WaitForSeconds(delay1);
-		this.StartCoroutine_Auto(this.RoutineAvion());
+		yield return new WaitForSeconds(delay1);
+		this.StartCoroutine(this.RoutineAvion());
 	}
 	
 	public virtual IEnumerator RoutineDrink ()
@@ -118,11 +118,11 @@ public class GuysMGMT : MonoBehaviour
 			if (!this.muted3 && !this.showing)
 			{
 				float delay = this.drinkfreq + UnityEngine.Random.Range(0f, this.drinkvar);
-				yield return new UnityEngine.WaitForSeconds(delay);
-				this.StartCoroutine_Auto(this.guy3script.Drink());
+				yield return new WaitForSeconds(delay);
+				this.StartCoroutine(this.guy3script.Drink());
 				continue;
 			}
-			yield return new UnityEngine.WaitForSeconds(0.1f);
+			yield return new WaitForSeconds(0.1f);
 		}
 	}
 	
@@ -138,13 +138,13 @@ public class GuysMGMT : MonoBehaviour
 				this.croco.SendMessage("KeepStill", 5.5f);
 				this.guy2script.PlayAvion();
 				this.croco.SendMessage("chompYellow", 4.15f);
-				yield return new UnityEngine.WaitForSeconds(4.5f);
+				yield return new WaitForSeconds(4.5f);
 				this.avioning = false;
 				float delay1 = this.avionfreq + UnityEngine.Random.Range(- this.avionvar, this.avionvar);
-				yield return new UnityEngine.WaitForSeconds(delay1);
+				yield return new WaitForSeconds(delay1);
 				continue;
 			}
-			yield return new UnityEngine.WaitForSeconds(this.avionfreq);
+			yield return new WaitForSeconds(this.avionfreq);
 		}
 	}
 	
@@ -155,7 +155,7 @@ public class GuysMGMT : MonoBehaviour
 			if (!this.muted2)
 			{
 				float delay = this.grattefreq + UnityEngine.Random.Range(0f, this.grattevar);
-				yield return new UnityEngine.WaitForSeconds(delay);
+				yield return new WaitForSeconds(delay);
 				// Scratching is skipped while the plane gag is running, but the timer still
 				// restarts.
 				if (!this.avioning)
@@ -164,7 +164,7 @@ public class GuysMGMT : MonoBehaviour
 				}
 				continue;
 			}
-			yield return new UnityEngine.WaitForSeconds(this.grattefreq);
+			yield return new WaitForSeconds(this.grattefreq);
 		}
 	}
 	
@@ -178,18 +178,18 @@ public class GuysMGMT : MonoBehaviour
 				// The roll is made before the wait. A value above eathonkratio honks; with 0.6,
 				// about 60 % of rolls eat.
 				float eatorhonk = UnityEngine.Random.value;
-				yield return new UnityEngine.WaitForSeconds(delay);
+				yield return new WaitForSeconds(delay);
 				if (eatorhonk > this.eathonkratio)
 				{
-					this.StartCoroutine_Auto(this.guy1script.PlayHonk());
+					this.StartCoroutine(this.guy1script.PlayHonk());
 				}
 				else
 				{
-					this.StartCoroutine_Auto(this.guy1script.PlayEat());
+					this.StartCoroutine(this.guy1script.PlayEat());
 				}
 				continue;
 			}
-			yield return new UnityEngine.WaitForSeconds(this.eatfreq);
+			yield return new WaitForSeconds(this.eatfreq);
 		}
 	}
 	
@@ -212,8 +212,8 @@ public class GuysMGMT : MonoBehaviour
 	public virtual IEnumerator Guy3WinSign (float delay)
 	{
 		this.muted3 = true;
-		yield return new UnityEngine.WaitForSeconds(delay);
-		this.StartCoroutine_Auto(this.guy3script.ShowSignSmll());
+		yield return new WaitForSeconds(delay);
+		this.StartCoroutine(this.guy3script.ShowSignSmll());
 	}
 	
 	public virtual IEnumerator Guy3ShowSign (bool missed)
@@ -223,7 +223,7 @@ public class GuysMGMT : MonoBehaviour
 			this.showing = true;
 			// Counted in signQueue so QueueSign waits until this sign has been lowered.
 			this.signQueue++;
-			yield return new UnityEngine.WaitForSeconds(0.2f);
+			yield return new WaitForSeconds(0.2f);
 			if (missed)
 			{
 				// Pose 8 is shown only on the red turn; on the other turn it is skipped and pose 9
@@ -261,9 +261,9 @@ public class GuysMGMT : MonoBehaviour
 					this.countCloses++;
 				}
 			}
-			this.StartCoroutine_Auto(this.guy3script.ShowSign());
-			yield return new UnityEngine.WaitForSeconds(1.5f);
-			this.StartCoroutine_Auto(this.guy3script.HideSign());
+			this.StartCoroutine(this.guy3script.ShowSign());
+			yield return new WaitForSeconds(1.5f);
+			this.StartCoroutine(this.guy3script.HideSign());
 			this.showing = false;
 			this.signQueue--;
 		}
@@ -295,16 +295,16 @@ public class GuysMGMT : MonoBehaviour
 	{
 		while (this.signQueue > 0)
 		{
-			yield return new UnityEngine.WaitForSeconds(0.2f);
+			yield return new WaitForSeconds(0.2f);
 		}
 		this.signQueue++;
 		if (what2say > 0)
 		{
-			this.StartCoroutine_Auto(this.Guy1SayNice(what2say));
+			this.StartCoroutine(this.Guy1SayNice(what2say));
 		}
 		else
 		{
-			this.StartCoroutine_Auto(this.Guy1SayNice(0));
+			this.StartCoroutine(this.Guy1SayNice(0));
 		}
 	}
 	
@@ -367,9 +367,9 @@ public class GuysMGMT : MonoBehaviour
 				}
 			}
 			this.guy1script.ShowSmllSign();
-			yield return new UnityEngine.WaitForSeconds(1.5f);
-			this.StartCoroutine_Auto(this.guy1script.HideSign());
-			yield return new UnityEngine.WaitForSeconds(1f);
+			yield return new WaitForSeconds(1.5f);
+			this.StartCoroutine(this.guy1script.HideSign());
+			yield return new WaitForSeconds(1f);
 		}
 		this.signQueue--;
 	}
@@ -392,7 +392,7 @@ public class GuysMGMT : MonoBehaviour
 	{
 		while (this.showing)
 		{
-			yield return new UnityEngine.WaitForSeconds(0.05f);
+			yield return new WaitForSeconds(0.05f);
 		}
 		this.transform.parent.SendMessage("ImDone");
 		this.redTurn = !this.redTurn;

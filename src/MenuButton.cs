@@ -47,13 +47,13 @@ public class MenuButton : MonoBehaviour {
 					yield return new WaitForSeconds(1);
 					yield break;
 				case 0:
-					MonoBehaviour.print("clicked on"+transform.name+" , No action");
+					print("clicked on"+transform.name+" , No action");
 					Deactivate();
 					deactivclick = true;
 					yield return new WaitForSeconds(1);
 					yield break;
 				default:
-					MonoBehaviour.print("clicked on"+transform.name+" - (default switch) ");
+					print("clicked on"+transform.name+" - (default switch) ");
 					yield break;
 				}
 			}

@@ -72,14 +72,14 @@ public class MenuButton2 : MonoBehaviour {
 					yield return new WaitForSeconds(1);
 					break;
 				case 0:
-					MonoBehaviour.print("clicked on"+transform.name+" , No action");
+					print("clicked on"+transform.name+" , No action");
 					Deactivate();
 					deactivclick = true;
 					// The wait delays only the end of the coroutine; nothing follows it.
 					yield return new WaitForSeconds(1);
 					break;
 				default:
-					MonoBehaviour.print("clicked on"+transform.name+" - (default switch) ");
+					print("clicked on"+transform.name+" - (default switch) ");
 					break;
 				}
 			}

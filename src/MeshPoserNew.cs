@@ -400,8 +400,8 @@ public class MeshPoserNew : MonoBehaviour
 		}
 		this.looping = false;
 		// Any running sequence is stopped first, so only one coroutine drives the mesh at a time.
-		base.StopAllCoroutines();
-		base.StartCoroutine_Auto(this.NowPlaying(wrap));
+		this.StopAllCoroutines();
+		this.StartCoroutine(this.NowPlaying(wrap));
 	}
 
 	public virtual IEnumerator NowPlaying(int wrap)
@@ -507,7 +507,7 @@ public class MeshPoserNew : MonoBehaviour
 	public virtual void StopAllAnims()
 	{
 		this.looping = false;
-		base.StopAllCoroutines();
+		this.StopAllCoroutines();
 	}
 
 	public virtual void awakeanim()
@@ -666,7 +666,7 @@ public class MeshPoserNew : MonoBehaviour
 		if (this.stopit)
 		{
 			this.looping = false;
-			base.StopAllCoroutines();
+			this.StopAllCoroutines();
 			this.stopit = false;
 		}
 		// This runs every frame while the value is above zero.

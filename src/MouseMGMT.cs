@@ -70,7 +70,7 @@ public class MouseMGMT : MonoBehaviour
 		if (Input.GetMouseButtonDown(0) && this.activeObj != null)
 		{
 			this.activeObj.SendMessage("Click", SendMessageOptions.DontRequireReceiver);
-			MonoBehaviour.print("Clicked on " + this.activeObj.name);
+			print("Clicked on " + this.activeObj.name);
 		}
 	}
 }

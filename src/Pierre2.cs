@@ -95,7 +95,7 @@ public class Pierre2 : MonoBehaviour
         }
         else
         {
-            print((("" + transform.name + (": firstslide"))));
+            print(transform.name + ": firstslide");
         }
 
         specialspot = false;
@@ -425,13 +425,13 @@ public class Pierre2 : MonoBehaviour
         }
 
         print("endpushed");
-        print((("letslidetime: " + (letdaughterslidetime))));
+        print("letslidetime: " + letdaughterslidetime);
     }
 
     public virtual IEnumerator SelfDestroy(float delay)
     {
         yield return new WaitForSeconds(delay);
-        UnityEngine.Object.Destroy(gameObject);
+        Destroy(gameObject);
     }
 
     public virtual IEnumerator Chomped(float delay)
@@ -456,7 +456,7 @@ public class Pierre2 : MonoBehaviour
             yield return new WaitForSeconds(1.5f);
             gridscript.explosionB.gameObject.SetActive(false);
         }
-        UnityEngine.Object.Destroy(gameObject);
+        Destroy(gameObject);
     }
 
     public virtual void  Update ()

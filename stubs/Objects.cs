@@ -131,7 +131,6 @@ namespace UnityEngine
 	{
 		internal bool awoken, started;
 		public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartRoutine(this, routine);
-		public Coroutine StartCoroutine_Auto(IEnumerator routine) => StartCoroutine(routine);
 		public void StopAllCoroutines() => Engine.StopRoutines(this);
 		public static void print(object message) => Debug.Log(message);
 	}
