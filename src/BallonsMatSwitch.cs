@@ -128,8 +128,4 @@ public class BallonsMatSwitch : MonoBehaviour
 			checkMat = false;
 		}
 	}
-
-	public virtual void Main()
-	{
-	}
 }

@@ -28,8 +28,4 @@ public class BalloonMGMT : MonoBehaviour
 	public virtual void Update()
 	{
 	}
-
-	public virtual void Main()
-	{
-	}
 }

@@ -23,8 +23,4 @@ public class BirdSwinger : MonoBehaviour
 	public virtual void Update()
 	{
 	}
-
-	public virtual void Main()
-	{
-	}
 }

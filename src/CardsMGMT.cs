@@ -134,8 +134,4 @@ public class CardsMGMT : MonoBehaviour
 	public virtual void Update()
 	{
 	}
-
-	public virtual void Main()
-	{
-	}
 }

@@ -179,8 +179,4 @@ public class CharacterMove : MonoBehaviour
 		lescale.x = radidx;
 		transform.localScale = lescale;
 	}
-
-	public virtual void Main()
-	{
-	}
 }

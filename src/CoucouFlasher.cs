@@ -335,8 +335,4 @@ public class CoucouFlasher : MonoBehaviour
 	public virtual void Update()
 	{
 	}
-
-	public virtual void Main()
-	{
-	}
 }

@@ -115,8 +115,4 @@ public class CrocoAnim : MonoBehaviour
             chompOff = false;
         }
 	}
-
-    public virtual void Main()
-    {
-    }
 }

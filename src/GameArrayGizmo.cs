@@ -779,10 +779,4 @@ public class GameArrayGizmo : MonoBehaviour
 	{
 
 	}
-
-
-	public void Main()
-	{
-
-	}
 }

@@ -187,8 +187,4 @@ public class Guy3Player : MonoBehaviour
 	public virtual void Update ()
 	{
 	}
-	
-	public virtual void Main ()
-	{
-	}
 }

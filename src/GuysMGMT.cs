@@ -401,8 +401,4 @@ public class GuysMGMT : MonoBehaviour
 	public virtual void Update ()
 	{
 	}
-	
-	public virtual void Main ()
-	{
-	}
 }

@@ -24,8 +24,4 @@ public class LabelSympa : MonoBehaviour
 	public virtual void Update ()
 	{
 	}
-	
-	public virtual void Main ()
-	{
-	}
 }

@@ -68,8 +68,4 @@ public class PBoardMGMT : MonoBehaviour {
 	{
 	
 	}	
-
-        public virtual void Main()
-	{
-	}
 }

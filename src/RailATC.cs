@@ -1,7 +1,7 @@
 using UnityEngine;
 
 [System.Serializable]
-public partial class RailATC : MonoBehaviour {
+public class RailATC : MonoBehaviour {
 	public float speed = 1.0f;
 	public bool local = false;
 	public Vector3 direction = Vector3.right;

@@ -1,6 +1,6 @@
 using UnityEngine;
 [System.Serializable]
-public partial class ScrollUV : MonoBehaviour {
+public class ScrollUV : MonoBehaviour {
 	public float scrollSpeed = 2.0f;
 	public float scrollAmountU = 0.1f;
 	public float scrollAmountV = 0.1f;

@@ -1,6 +1,6 @@
 using UnityEngine;
 [System.Serializable]
-public partial class SelfDestroy : MonoBehaviour {
+public class SelfDestroy : MonoBehaviour {
 	public float sfDelay = 1.5f;
 	public virtual void Start () {
 		 // The object is removed sfDelay seconds after Start; zero destroys it at the end of the

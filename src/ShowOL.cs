@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections;
 [System.Serializable]
-public partial class ShowOL : MonoBehaviour {
+public class ShowOL : MonoBehaviour {
 	public Transform OLobj;
 	public float distance = 1.0f;
 	public Transform gameMNGR;

@@ -1,6 +1,6 @@
 using UnityEngine;
 [System.Serializable]
-public partial class SlingShot : MonoBehaviour {
+public class SlingShot : MonoBehaviour {
 	public AnimationCurve SlingCurve = new AnimationCurve( new Keyframe[] {new Keyframe (0.0f, 0.0f), new Keyframe (1.0f, 1.0f)});
 	public Color gizmoColor = Color.green;
 	public float longueur = 4.0f;

@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections;
 [System.Serializable]
-public partial class SplineRenderer : MonoBehaviour {
+public class SplineRenderer : MonoBehaviour {
 	public Vector3[] points;
 	public Transform[] links;
 	public bool linkMode;

@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections;
 [System.Serializable]
-public partial class TileColor : MonoBehaviour {
+public class TileColor : MonoBehaviour {
 	public Color colorRed = new Color (1f, 0.1f, 0.3f, 1) ;
 	public Color colorBlue = new Color (0.1f, 0.3f, 1f, 1) ;
 	

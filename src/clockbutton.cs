@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections;
 [System.Serializable]
 [RequireComponent(typeof(Animation))]
-public partial class clockbutton : MonoBehaviour {
+public class clockbutton : MonoBehaviour {
 	public Transform coucouMGMT ;
 	public Transform dizaine ;
 	public Transform unite ;

@@ -1,6 +1,6 @@
 using UnityEngine;
 [System.Serializable]
-public partial class confetitreTourne : MonoBehaviour {
+public class confetitreTourne : MonoBehaviour {
 	public Vector3 theRotation = Vector3.zero;
 	public float speed = 1.0f;
 	public virtual void Start () {

@@ -1,7 +1,7 @@
 using UnityEngine;
 [System.Serializable]
 [ExecuteInEditMode]
-public partial class feedaxis : MonoBehaviour {
+public class feedaxis : MonoBehaviour {
 	public Renderer rend ;
 	public virtual void Start () {
 		// In edit mode this overwrites any renderer assigned in the inspector.
