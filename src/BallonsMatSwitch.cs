@@ -46,13 +46,13 @@ public class BallonsMatSwitch : MonoBehaviour
 	/// </summary>
 	public virtual void applymaterial(int lemat)
 	{
-		int num = 0;
-		while (num < renderers.Length)
+		int i = 0;
+		while (i < renderers.Length)
 		{
 			// sharedMaterial changes the asset used by every renderer sharing it, not a per-object
 			// copy.
-			renderers[num].sharedMaterial = materials[lemat];
-			num++;
+			renderers[i].sharedMaterial = materials[lemat];
+			i++;
 		}
 	}
 

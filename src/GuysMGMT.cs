@@ -104,8 +104,8 @@ public class GuysMGMT : MonoBehaviour
 	
 	public virtual IEnumerator startAvRoutine ()
 	{
-		float delay1 = this.avionfreq + UnityEngine.Random.Range(- this.avionvar, this.avionvar);
-		yield return new WaitForSeconds(delay1);
+		float delay = this.avionfreq + UnityEngine.Random.Range(- this.avionvar, this.avionvar);
+		yield return new WaitForSeconds(delay);
 		this.StartCoroutine(this.RoutineAvion());
 	}
 	
@@ -140,8 +140,8 @@ public class GuysMGMT : MonoBehaviour
 				this.croco.SendMessage("chompYellow", 4.15f);
 				yield return new WaitForSeconds(4.5f);
 				this.avioning = false;
-				float delay1 = this.avionfreq + UnityEngine.Random.Range(- this.avionvar, this.avionvar);
-				yield return new WaitForSeconds(delay1);
+				float delay = this.avionfreq + UnityEngine.Random.Range(- this.avionvar, this.avionvar);
+				yield return new WaitForSeconds(delay);
 				continue;
 			}
 			yield return new WaitForSeconds(this.avionfreq);
