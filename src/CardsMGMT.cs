@@ -55,9 +55,7 @@ public class CardsMGMT : MonoBehaviour
 			yield return null;
 			i += Time.deltaTime;
 		}
-		Color endcolor = rendFade.material.color;
-		endcolor.a = 1f;
-		rendFade.material.color = endcolor;
+		CardBlack();
 	}
 
 	public virtual IEnumerator Fade2Transp(float temps)
@@ -71,9 +69,7 @@ public class CardsMGMT : MonoBehaviour
 			yield return null;
 			i += Time.deltaTime;
 		}
-		Color endcolor = rendFade.material.color;
-		endcolor.a = 0f;
-		rendFade.material.color = endcolor;
+		CardTransp();
 	}
 
 	public virtual void CardTransp()
